@@ -1,0 +1,32 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Drawing.Imaging;
+namespace App {
+public partial class SkinElement : IDisposable {
+    public SkinElement(string path) {
+        // Extension match ignores case; PNG paths return before aif runs.
+        if (path.ToLower().EndsWith(".png")) {
+            resource = ResourceHolder.fj(path);
+            IsPng = true;
+            return;
+        }
+        aif(path);
+    }
+    ~SkinElement() {
+        Dispose();
+    }
+    public void Dispose() {
+        if (resource != null) {
+            resource.Dispose();
+            // Clearing the field makes a second call, such as the finalizer after Dispose, do
+            // nothing.
+            resource = null;
+        }
+    }
+    Bitmap bitmap;
+    ResourceHolder resource;
+    public bool IsPng = false;
+    public System.Drawing.Imaging.ImageAttributes Attributes = new System.Drawing.Imaging.ImageAttributes();
+}
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Drawing;
+using System.Xml;
+
+namespace App
+{
+  public class TabStyle : Theme, IStyle
+  {
+    /// <summary>
+    /// Paths are the style's type prefix joined with the attribute value; the getters below look
+    /// them up in ImageCache.
+    /// </summary>
+    internal string LeftImagePath;
+    internal string LeftInvImagePath;
+    internal string RightImagePath;
+    internal string RightInvImagePath;
+
+    // Font
+    public string CaptionFontName = "Tahoma";
+    public int CaptionFontSize = 9;
+    public FontStyle CaptionFontStyle = FontStyle.Regular;
+    public FontStyle CaptionFocusFontStyle = FontStyle.Underline;
+
+    /// <summary>
+    /// Attribute names are matched ignoring case; sizes or styles that fail to parse leave the
+    /// default value.
+    /// </summary>
+    public override bool ReadAttributes(XmlReader reader, string type)
+    {
+      base.ReadAttributes(reader, type);
+      reader.MoveToElement();
+      while (reader.MoveToNextAttribute())
+      {
+        if ((reader.Name.ToLower().CompareTo("left") == 0) && (!string.IsNullOrEmpty(reader.Value)))
+        {
+          // An empty value is screened out by the outer test, so a path is always set before it is
+          // passed to ImageCache.
+          if (reader.Value.ToString() != "")
+            LeftImagePath = type + reader.Value.ToString();
+          ImageCache.aig(LeftImagePath);
+        } else
+        if ((reader.Name.ToLower().CompareTo("leftinv") == 0) && (!string.IsNullOrEmpty(reader.Value)))
+        {
+          if (reader.Value.ToString() != "")
+            LeftInvImagePath = type + reader.Value.ToString();
+          ImageCache.aig(LeftInvImagePath);
+        }
+        else
+        if ((reader.Name.ToLower().CompareTo("right") == 0) && (!string.IsNullOrEmpty(reader.Value)))
+        {
+          if (reader.Value.ToString() != "")
+            RightImagePath = type + reader.Value.ToString();
+          ImageCache.aig(RightImagePath);
+        }
+        else
+        if ((reader.Name.ToLower().CompareTo("rightinv") == 0) && (!string.IsNullOrEmpty(reader.Value)))
+        {
+          if (reader.Value.ToString() != "")
+            RightInvImagePath = type + reader.Value.ToString();
+          ImageCache.aig(RightInvImagePath);
+        } else
+        // Caption Font Parameter
+        if (reader.Name.ToLower().CompareTo("captionfontsize") == 0)
+        {
+          try
+          {
+            CaptionFontSize = System.Convert.ToInt32(reader.Value);
+          }
+          catch
+          {
+          }
+        }
+        else if (reader.Name.ToLower().CompareTo("captionfontname") == 0)
+        {
+          try
+          {
+            CaptionFontName = reader.Value;
+          }
+          catch
+          {
+          }
+        }
+        else if (reader.Name.ToLower().CompareTo("captionfontstyle") == 0) // non focused style
+        {
+          try
+          {
+            CaptionFontStyle = StyleParser.ahz(reader.Value);
+          }
+          catch
+          {
+          }
+        }
+        else if (reader.Name.ToLower().CompareTo("captionfocusfontstyle") == 0) // focused style
+        {
+          try
+          {
+            CaptionFocusFontStyle = StyleParser.ahz(reader.Value);
+          }
+          catch
+          {
+          }
+        }
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// Returns null when no image is set or the lookup throws, and the control then draws a text
+    /// arrow instead.
+    /// </summary>
+    public SkinElement GetLeftImage() // left widget
+    {
+      try
+      {
+        return ImageCache.ge(LeftImagePath);
+      }
+      catch
+      {
+      }
+      return null;
+    }
+
+    public SkinElement GetLeftInvImage() // left inverse widget
+    {
+      try
+      {
+        return ImageCache.ge(LeftInvImagePath);
+      }
+      catch
+      {
+      }
+      return null;
+    }
+
+    public SkinElement GetRightImage() // right widget
+    {
+      try
+      {
+        return ImageCache.ge(RightImagePath);
+      }
+      catch
+      {
+      }
+      return null;
+    }
+
+    public SkinElement GetRightInvImage() // right inverse widget
+    {
+      try
+      {
+        return ImageCache.ge(RightInvImagePath);
+      }
+      catch
+      {
+      }
+      return null;
+    }
+
+    // Clone this
+    public TabStyle Clone()
+    {
+      TabStyle clone = new TabStyle();
+      clone.Identifier = Identifier;
+      clone.LeftImagePath = LeftImagePath;
+      clone.LeftInvImagePath = LeftInvImagePath;
+      clone.RightImagePath = RightImagePath;
+      clone.RightInvImagePath = RightInvImagePath;
+
+      clone.BackgroundColor = BackgroundColor;
+      clone.ForeColor = ForeColor;
+      clone.ImageFilter = ImageFilter;
+      clone.FontFamily = FontFamily;
+      clone.FontSize = FontSize;
+      clone.NormalFontStyle = NormalFontStyle;
+
+      clone.CaptionFontName = CaptionFontName;
+      clone.CaptionFontSize = CaptionFontSize;
+      clone.CaptionFontStyle = CaptionFontStyle;
+      clone.CaptionFocusFontStyle = CaptionFocusFontStyle;
+      return clone;
+    }
+  }; // TabStyle
+}

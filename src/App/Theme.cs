@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+
+namespace App
+{
+    public partial class ScriptContext
+    {
+        
+        public string Title;
+        public string Description;
+        public string Author;
+        public string Version;
+        private string path;
+        private string fileName;
+        private string name;
+        private string style;
+        private Dictionary<string, object> cache = new Dictionary<string, object>();
+        private Dictionary<string, SkinElement> reference = new Dictionary<string, SkinElement>();
+        private Dictionary<string, Type> controlTypes;
+        
+        public Theme Style = new Theme();
+        public string Prefix = "";
+
+        /// <summary>
+        /// The style is lowercased before Parse runs, so style lookups during parsing are
+        /// case-insensitive against lowercase keys; a null style throws here.
+        /// </summary>
+        public ScriptContext(string name, string path, string style, Dictionary<string, Type> controlTypes)
+        {
+            this.name = name;
+            this.controlTypes = controlTypes;
+            this.style = style.ToLower();
+            Parse(path);
+        }
+    }
+
+
+    /// <summary>
+    /// Default appearance values used when skin data does not override them: transparent
+    /// background, white text, Tahoma at size 9 with the caption shown.
+    /// </summary>
+    public class Theme : IXmlConfigurable
+    {
+        internal string Identifier;
+        public Color BackgroundColor = Color.Transparent;
+        public Color ForeColor = Color.White;
+        public ImageAttributes ImageFilter = new ImageAttributes();
+        public string FontFamily = "Tahoma";
+        public FontStyle NormalFontStyle;
+        public FontStyle FocusedFontStyle;
+        public int FontSize = 9;
+        public int Margin;
+        public bool ShowCaption = true;
+        protected ScriptContext Owner;
+
+        public Theme()
+        {
+        }
+    }
+}
