@@ -32,5 +32,13 @@ namespace App
         static extern IntPtr SelectObject(IntPtr hDC, IntPtr hObject);
         [DllImport("coredll.dll", EntryPoint = "DrawText")]
         static extern int DrawText(IntPtr hdc, String text, int nCount, ref NativeRect lpRect, int flags);
+
+        /// <summary>
+        /// The size of the text wrapped to the rectangle's width.
+        /// </summary>
+        public static SizeF MeasureString(Graphics g, string text, Font font, Rectangle rect)
+        {
+            return g.MeasureString(text, font, rect.Width);
+        }
     }
 }

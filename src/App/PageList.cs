@@ -27,7 +27,7 @@ namespace App
         {
             InitializeComponent();
             // The tab bar sizes itself to its tabs.
-            tabBar.AutoSize(true);
+            tabBar.AutoSize = true;
         }
 
         protected override void Dispose(bool disposing)

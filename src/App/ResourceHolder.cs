@@ -6,7 +6,7 @@ namespace App
 {
     internal sealed partial class ResourceHolder : IDisposable
     {
-        private SourceBuffer source;
+        private BitmapHolder source;
         private Size size;
         private static ImageFactory factory;
         private bool _disposed;

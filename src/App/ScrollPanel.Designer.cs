@@ -21,5 +21,24 @@ namespace App
             }
             base.Dispose(disposing);
         }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.contentPanel = new System.Windows.Forms.Panel();
+            this.scrollTimer = new System.Windows.Forms.Timer(this.components);
+            this.SuspendLayout();
+            // 
+            // scrollTimer
+            // 
+            this.scrollTimer.Interval = 50;
+            this.scrollTimer.Tick += new System.EventHandler(this.scrollTimer_Tick);
+            // 
+            // ScrollPanel
+            // 
+            this.Name = "ScrollPanel";
+            this.Size = new System.Drawing.Size(240, 200);
+            this.ResumeLayout(false);
+        }
     }
 }

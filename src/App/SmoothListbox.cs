@@ -237,7 +237,7 @@ namespace App
         this.pressTime = DateTime.Now.Ticks;
         // Points are converted to this control's coordinates so presses, moves and releases on
         // different child controls can be compared.
-        this.pressPoint = DrawHelper.ib(new Point(e.X, e.Y), sender as Control, this);
+        this.pressPoint = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
         this.lastPoint = this.pressPoint;
         this.pressedSender = sender;
         this.pressedItem = sender;
@@ -257,7 +257,7 @@ namespace App
       {
         this.isMoving = true;
 
-        Point location = DrawHelper.ib(new Point(e.X, e.Y), sender as Control, this);
+        Point location = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
         int i2 = location.Y - this.lastPoint.Y;
         int i1 = location.X - this.lastPoint.X;
         // A mostly vertical movement, more than four click margins up or down and under the drag
@@ -312,7 +312,7 @@ namespace App
       }
 
       bool bIsDrag = false;
-      Point location = DrawHelper.ib(new Point(e.X, e.Y), sender as Control, this);
+      Point location = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
       int i1 = location.X - this.lastPoint.X;
       int i2 = location.Y - this.lastPoint.Y;
       // A mostly vertical release counts as a swipe selection: the glide stops and the pressed
@@ -349,7 +349,7 @@ namespace App
       {
         // A release inside the click margin of the press point is a tap; during a glide the tap
         // only stops the motion and selects nothing.
-        if (CheckPointsMargin(this.pressPoint, DrawHelper.ib(new Point(e.X, e.Y),
+        if (CheckPointsMargin(this.pressPoint, CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y),
         sender as Control, this)))
         {
           if (this.isAnimating)
@@ -474,7 +474,7 @@ namespace App
       // With no skin name or context, the current skin stays and only the items are styled again.
       if (skinName != "" && skinContext != null)
       {
-        this.Skin = (ToolbarSkin)skinContext.aih(skinName);
+        this.Skin = (ToolbarSkin)skinContext.Lookup(skinName);
       }
       if (cascade)
       {
@@ -556,9 +556,9 @@ namespace App
         {
           this.Height = CurrentSkin.Margin;
         }
-        else if (CurrentSkin.gs() != null)
+        else if (CurrentSkin.GetBackground() != null)
         {
-          this.Height = CurrentSkin.gs().fq();
+          this.Height = CurrentSkin.GetBackground().GetHeight();
         }
       }
       else
@@ -600,8 +600,8 @@ namespace App
       Graphics graphics = Graphics.FromImage(this.backBuffer);
       if (this.BackColor != Color.Transparent)
         graphics.Clear(this.BackColor);
-      if (this.CurrentSkin.gs() != null)
-        this.CurrentSkin.gs().fp(graphics, this.ClientRectangle);
+      if (this.CurrentSkin.GetBackground() != null)
+        this.CurrentSkin.GetBackground().Draw(graphics, this.ClientRectangle);
 
       graphics.Dispose();
     }

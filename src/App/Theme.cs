@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Xml;
 
 namespace App
 {
@@ -54,9 +55,65 @@ namespace App
         public int Margin;
         public bool ShowCaption = true;
         protected ScriptContext Owner;
+        protected int priority;
+        private string backgroundPath;
 
         public Theme()
         {
+        }
+
+        /// <summary>
+        /// Reads the element's attributes and leaves the reader on the element, so a subclass can
+        /// read its children after it.
+        /// </summary>
+        public virtual bool ReadXml(XmlReader reader, string basedir)
+        {
+            return ReadAttributes(reader, basedir);
+        }
+
+        public virtual bool ReadAttributes(XmlReader reader, string basedir)
+        {
+            while (reader.MoveToNextAttribute())
+            {
+                switch (reader.Name.ToLower())
+                {
+                    case "id": Identifier = reader.Value; break;
+                    case "backcolor": BackgroundColor = ColorTranslator.FromHtml(reader.Value); break;
+                    case "forecolor": ForeColor = ColorTranslator.FromHtml(reader.Value); break;
+                    case "font": FontFamily = reader.Value; break;
+                    case "fontsize": FontSize = Convert.ToInt32(reader.Value); break;
+                    case "fontstyle": NormalFontStyle = StyleParser.ahz(reader.Value); break;
+                    case "focusfontstyle": FocusedFontStyle = StyleParser.ahz(reader.Value); break;
+                    case "margin": Margin = Convert.ToInt32(reader.Value); break;
+                    case "showcaption": ShowCaption = Convert.ToBoolean(reader.Value); break;
+                    case "background":
+                        backgroundPath = basedir + reader.Value;
+                        ImageCache.aig(backgroundPath);
+                        break;
+                }
+            }
+            reader.MoveToElement();
+            return true;
+        }
+
+        public int GetPriority()
+        {
+            return priority;
+        }
+
+        /// <summary>
+        /// The background image, or null when the style has none or it cannot be loaded.
+        /// </summary>
+        public SkinElement GetBackground()
+        {
+            try
+            {
+                return ImageCache.ge(backgroundPath);
+            }
+            catch
+            {
+            }
+            return null;
         }
     }
 }

@@ -251,7 +251,7 @@ namespace App
             {
                 // The skin entry must be a ButtonCollection; any other type throws
                 // InvalidCastException.
-                SetSkin((ButtonCollection)skin.Get(elementNameFromSkin));
+                SetSkin((ButtonCollection)skin.Lookup(elementNameFromSkin));
             }
         }
 
@@ -389,7 +389,7 @@ namespace App
             {
                 if (item.bounds.Contains(point))
                 {
-                    if (item.Enabled())
+                    if (item.Enabled)
                         return item; 
                     else
                         return null;
@@ -454,13 +454,13 @@ namespace App
                 }
                 else
                 {
-                    gr.DrawString(captionText, this.Font, new SolidBrush(ColorConverter.Darken(this.ForeColor)), captionRect, drawFormat);
+                    gr.DrawString(captionText, this.Font, new SolidBrush(StyleParser.Dim(this.ForeColor)), captionRect, drawFormat);
                 }
 
             }
             foreach (ChoiceItem item in items.Values)
             {
-                bool enabled = IsEnabled() && item.Enabled();
+                bool enabled = IsEnabled() && item.Enabled;
                 
                 SkinElement backgroundBitmap = null;
 

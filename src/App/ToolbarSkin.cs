@@ -71,7 +71,7 @@ namespace App
           string itemName = reader.Name.ToLower().Substring(9);
           // A duplicate toolitem name throws here, since Add rejects an existing key.
           ToolItems.Add(itemName, new ItemStyle());
-          ToolItems[itemName].__n084fed08b978af4d7d196a74(__ndbc1b4c900ffe48d575b5da5());
+          ToolItems[itemName].SetPriority(GetPriority());
 
           this.ToolItems[itemName].ReadXml(reader, apath);
           // Items with a transparent background take the toolbar's background colour.

@@ -24,7 +24,7 @@ namespace App
 		bool suspended = false; // are we suspending layout
 		Bitmap cachedBitmap = null; // cache for rendering
 		StateCollection states = new StateCollection();  // style object
-		LayoutMode arrangement = null;
+		LayoutMode arrangement;
 		string text = "";  // the displayed text
 		bool textVisible = true;
 		bool styleHeight = true; // should the height be overwritten by the style height
@@ -118,8 +118,8 @@ namespace App
 		private void PositionElements()
 		{
 			if (suspended) { return; }
-			if (styleHeight && (States.BackgroundImage() != null))
-				Height = States.BackgroundImage().GetHeight();
+			if (styleHeight && (States.GetBackground() != null))
+				Height = States.GetBackground().GetHeight();
 			int myheight = indicatorBounds.Height;
 			// Centres on the taller of indicator and text, so a 30 px text beside a 24 px
 			// indicator centres on 30.
@@ -216,9 +216,9 @@ namespace App
 				g.Clear(BackColor);
 			}
 			// draw the style specific background
-			if (States.BackgroundImage() != null)
+			if (States.GetBackground() != null)
 			{
-				States.BackgroundImage().Draw(g, new Rectangle(0, 0, States.BackgroundImage().GetWidth(), States.BackgroundImage().GetHeight()));
+				States.GetBackground().Draw(g, new Rectangle(0, 0, States.GetBackground().GetWidth(), States.GetBackground().GetHeight()));
 			}
 
 			// Vertically centres the text using the size measured when Text was last set.

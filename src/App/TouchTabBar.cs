@@ -115,8 +115,8 @@ namespace App
         return;
 
       int captionHeight = 0;
-      if (autoSize && style.gs() != null)
-        this.Height = style.gs().fq();
+      if (autoSize && style.GetBackground() != null)
+        this.Height = style.GetBackground().GetHeight();
 
       if (!string.IsNullOrEmpty(_caption))
         captionHeight = captionMarginY * 2 + Convert.ToInt32(captionSize.Height);
@@ -162,14 +162,14 @@ namespace App
 
       if (style.GetLeftImage() != null)
       {
-        leftButton.Width = style.GetLeftImage().fp();
-        leftButton.Height = style.GetLeftImage().fq();
+        leftButton.Width = style.GetLeftImage().GetWidth();
+        leftButton.Height = style.GetLeftImage().GetHeight();
       }
 
       if (style.GetRightImage() != null)
       {
-        rightButton.Width = style.GetRightImage().fp();
-        rightButton.Height = style.GetRightImage().fq();
+        rightButton.Width = style.GetRightImage().GetWidth();
+        rightButton.Height = style.GetRightImage().GetHeight();
       }
 
       UpdateLayout();
@@ -206,8 +206,8 @@ namespace App
       if (this.BackColor != Color.Transparent)
         g.Clear(this.BackColor);
 
-      if (style.gs() != null)
-        style.gs().fp(g, new Rectangle(0, 0, style.gs().fp(), style.gs().fq()));
+      if (style.GetBackground() != null)
+        style.GetBackground().Draw(g, new Rectangle(0, 0, style.GetBackground().GetWidth(), style.GetBackground().GetHeight()));
 
       int captionHeight = 0;
       if (!string.IsNullOrEmpty(_caption))
@@ -250,7 +250,7 @@ namespace App
         }
         else
         {
-          g.DrawString(_caption, captionFont, new SolidBrush(StyleParser.cv(this.ForeColor)), (float)x, (float)y);
+          g.DrawString(_caption, captionFont, new SolidBrush(StyleParser.Dim(this.ForeColor)), (float)x, (float)y);
         }
       }
 
@@ -282,7 +282,7 @@ namespace App
             image = style.GetLeftInvImage();
           else
             image = style.GetLeftImage();
-          image.fp(g, leftButton);
+          image.Draw(g, leftButton);
         }
       }
 
@@ -302,13 +302,13 @@ namespace App
             image = style.GetRightInvImage();
           else
             image = style.GetRightImage();
-          image.fp(g, rightButton);
+          image.Draw(g, rightButton);
         }
       }
 
       // The overlay is drawn last so it covers the caption, label and arrows.
       if (overlayVisible && overlay != null)
-        overlay.fp(g, ClientRectangle);
+        overlay.Draw(g, ClientRectangle);
 
       g.Dispose();
     }
@@ -379,7 +379,7 @@ namespace App
       {
         // Points are mapped into this control's coordinates so that start and end points can be
         // compared.
-        mouseDown = DrawHelper.ib(new Point(e.X, e.Y), sender as Control, this);
+        mouseDown = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
         mouseStart = mouseDown;
         if (canMoveLeft && leftButton.Contains(e.X, e.Y))
         {
@@ -403,7 +403,7 @@ namespace App
       if (!Active || !shown)
         return;
 
-      Point dt = DrawHelper.ib(new Point(e.X, e.Y), sender as Control, this);
+      Point dt = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
       int dx = dt.X - mouseStart.X;
       int dy = dt.Y - mouseStart.Y;
       int ay = Math.Abs(dy);
@@ -728,7 +728,7 @@ namespace App
     {
       if (styleClassName != "" && styleContext != null)
       {
-        Style = (TabStyle)styleContext.aih(styleClassName);
+        Style = (TabStyle)styleContext.Lookup(styleClassName);
       }
     }
 

@@ -1,0 +1,50 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace App
+{
+    internal static class DrawHelper
+    {
+        /// <summary>
+        /// Attaches the three mouse handlers to the control and all its children, once each.
+        /// </summary>
+        public static void ib(Control control, MouseEventHandler down, MouseEventHandler up, MouseEventHandler move, object unused)
+        {
+            control.MouseDown -= down;
+            control.MouseUp -= up;
+            control.MouseMove -= move;
+            control.MouseDown += down;
+            control.MouseUp += up;
+            control.MouseMove += move;
+            foreach (Control child in control.Controls)
+            {
+                ib(child, down, up, move, unused);
+            }
+        }
+
+        /// <summary>
+        /// Detaches the three mouse handlers from the control and all its children.
+        /// </summary>
+        public static void ib(Control control, MouseEventHandler down, MouseEventHandler up, MouseEventHandler move)
+        {
+            control.MouseDown -= down;
+            control.MouseUp -= up;
+            control.MouseMove -= move;
+            foreach (Control child in control.Controls)
+            {
+                ib(child, down, up, move);
+            }
+        }
+
+        /// <summary>
+        /// Draws the text centred in the rectangle.
+        /// </summary>
+        public static void ib(Graphics g, Rectangle bounds, Font font, Brush brush, string text)
+        {
+            StringFormat format = new StringFormat();
+            format.Alignment = StringAlignment.Center;
+            format.LineAlignment = StringAlignment.Center;
+            g.DrawString(text, font, brush, bounds, format);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace App
+{
+    /// <summary>
+    /// Marks a control that caches its look in a bitmap.
+    /// </summary>
+    public interface IStateControl
+    {
+    }
+}

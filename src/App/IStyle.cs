@@ -1,0 +1,9 @@
+namespace App
+{
+    /// <summary>
+    /// Marks a skin style.
+    /// </summary>
+    public interface IStyle
+    {
+    }
+}
