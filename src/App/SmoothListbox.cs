@@ -420,7 +420,7 @@ namespace App
         this.itemsPanel.Controls.Add(control);
         this.ArrangeItems();
         if (control is SelectableItem)
-          (control as SelectableItem).__ndbc1b4c900ffe48d575b5da5(this.itemsPanel.Controls.Count);
+          (control as SelectableItem).__ndbc1b4c900ffe48d575b5da5(this.itemsPanel.Controls.Count - 1);
 
         DrawHelper.ib(this, this.mouseDownHandler, this.mouseUpHandler, this.mouseMoveHandler, null);
       }
