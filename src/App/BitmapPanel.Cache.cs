@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 
 namespace App
@@ -7,19 +6,11 @@ namespace App
     {
         private void StartCache(bool build)
         {
-            // Without build the cached bitmap is dropped; with build it is made only when missing.
-            if (!build && bitmap != null)
-            {
-                bitmap.Dispose();
-                bitmap = null;
-            }
-            if (!build || bitmap != null)
-                return;
-            bitmap = new Bitmap(Math.Max(1, Width), Math.Max(1, Height));
-            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Graphics g = DrawHelper.StartCache(ref bitmap, build, this, theme.BackgroundColor != Color.Transparent ? theme.BackgroundColor : BackColor))
             using (Brush brush = new SolidBrush(ForeColor))
             {
-                g.Clear(theme.BackgroundColor != Color.Transparent ? theme.BackgroundColor : BackColor);
+                if (g == null)
+                    return;
                 SkinElement background = theme.GetBackground();
                 if (background != null)
                     background.Draw(g, ClientRectangle);

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -45,6 +46,26 @@ namespace App
             format.Alignment = StringAlignment.Center;
             format.LineAlignment = StringAlignment.Center;
             g.DrawString(text, font, brush, bounds, format);
+        }
+
+        /// <summary>
+        /// Without build the cached bitmap is dropped; with build a bitmap of the control's size is
+        /// made when none is cached. Returns the graphics to draw the new bitmap with, cleared to
+        /// the colour, or null when there is nothing to draw.
+        /// </summary>
+        public static Graphics StartCache(ref Bitmap bitmap, bool build, Control control, Color color)
+        {
+            if (!build && bitmap != null)
+            {
+                bitmap.Dispose();
+                bitmap = null;
+            }
+            if (!build || bitmap != null)
+                return null;
+            bitmap = new Bitmap(Math.Max(1, control.Width), Math.Max(1, control.Height));
+            Graphics g = Graphics.FromImage(bitmap);
+            g.Clear(color);
+            return g;
         }
     }
 }

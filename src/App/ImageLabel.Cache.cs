@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -27,19 +26,11 @@ namespace App
 
         private void StartCache(bool build)
         {
-            // Without build the cached bitmap is dropped; with build it is made only when missing.
-            if (!build && bitmap != null)
-            {
-                bitmap.Dispose();
-                bitmap = null;
-            }
-            if (!build || bitmap != null)
-                return;
-            bitmap = new Bitmap(Math.Max(1, Width), Math.Max(1, Height));
-            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Graphics g = DrawHelper.StartCache(ref bitmap, build, this, panels.BackgroundColor != Color.Transparent ? panels.BackgroundColor : BackColor))
             using (Brush brush = new SolidBrush(ForeColor))
             {
-                g.Clear(panels.BackgroundColor != Color.Transparent ? panels.BackgroundColor : BackColor);
+                if (g == null)
+                    return;
                 if (element != null)
                     element.Draw(g, ClientRectangle);
                 g.DrawString(_text, Font, brush, 0, 0);

@@ -173,6 +173,14 @@ namespace Program.Tests
   <scrollbar id='page' backcolor='#000000' width='4'/>
   <style id='item' backcolor='#000080' forecolor='#FFFFFF'/></skin>";
 
+        static PageList NewPageList()
+        {
+            PageList list = new PageList();
+            list.Size = new Size(240, 200);
+            list.LoadSkin(Harness.Skin(PageSkin), "tabs", "menuitem");
+            return list;
+        }
+
         static List<ListItem> Fill(ScrollPanel page, int count)
         {
             List<ListItem> items = new List<ListItem>();
@@ -187,12 +195,9 @@ namespace Program.Tests
         [Fact]
         public void Pages_stack_their_controls_show_on_their_tab_and_a_tall_page_scrolls_with_a_scroll_bar()
         {
-            ScriptContext skin = Harness.Skin(PageSkin);
-            PageList list = new PageList();
-            list.Size = new Size(240, 200);
+            PageList list = NewPageList();
             using (Harness.Host(list))
             {
-                list.LoadSkin(skin, "tabs", "menuitem");
                 list.SetSmoothScrolling(false);
                 list.SetAnimation(false);
                 list.AddPage("one", "page", "item");
@@ -230,12 +235,9 @@ namespace Program.Tests
         [Fact]
         public void A_page_pulled_past_its_top_with_smooth_scrolling_snaps_back()
         {
-            ScriptContext skin = Harness.Skin(PageSkin);
-            PageList list = new PageList();
-            list.Size = new Size(240, 200);
+            PageList list = NewPageList();
             using (Harness.Host(list))
             {
-                list.LoadSkin(skin, "tabs", "menuitem");
                 list.AddPage("one", "page", "item");
                 ScrollPanel page = list.PageAt(0);
                 List<ListItem> items = Fill(page, 3);
