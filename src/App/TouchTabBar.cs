@@ -761,6 +761,12 @@ namespace App
       }
     }
 
+    // Left and Right come to KeyDown rather than moving the focus to another control.
+    protected override bool IsInputKey(Keys keyData)
+    {
+      return keyData == Keys.Left || keyData == Keys.Right || base.IsInputKey(keyData);
+    }
+
     private void prBarOnKeyDown(object sender, KeyEventArgs e)
     {
       if (e.KeyCode == Keys.Left)

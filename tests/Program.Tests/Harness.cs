@@ -111,9 +111,15 @@ namespace Program.Tests
             Up(control, x, y);
         }
 
+        /// <summary>
+        /// A key as the framework hands it on: an arrow reaches KeyDown only when the control
+        /// takes it as an input key, else it moves the focus.
+        /// </summary>
         public static void Key(Control control, Keys key)
         {
-            Call(control, "OnKeyDown", new KeyEventArgs(key));
+            MethodInfo isInputKey = typeof(Control).GetMethod("IsInputKey", BindingFlags.NonPublic | BindingFlags.Instance);
+            if ((key != Keys.Left && key != Keys.Right) || (bool)isInputKey.Invoke(control, new object[] { key }))
+                Call(control, "OnKeyDown", new KeyEventArgs(key));
             Call(control, "OnKeyPress", new KeyPressEventArgs(' '));
         }
 
