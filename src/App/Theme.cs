@@ -75,21 +75,28 @@ namespace App
         {
             while (reader.MoveToNextAttribute())
             {
-                switch (reader.Name.ToLower())
+                // A value that does not parse leaves the default.
+                try
                 {
-                    case "id": Identifier = reader.Value; break;
-                    case "backcolor": BackgroundColor = ColorTranslator.FromHtml(reader.Value); break;
-                    case "forecolor": ForeColor = ColorTranslator.FromHtml(reader.Value); break;
-                    case "font": FontFamily = reader.Value; break;
-                    case "fontsize": FontSize = Convert.ToInt32(reader.Value); break;
-                    case "fontstyle": NormalFontStyle = StyleParser.ahz(reader.Value); break;
-                    case "focusfontstyle": FocusedFontStyle = StyleParser.ahz(reader.Value); break;
-                    case "margin": Margin = Convert.ToInt32(reader.Value); break;
-                    case "showcaption": ShowCaption = Convert.ToBoolean(reader.Value); break;
-                    case "background":
-                        backgroundPath = basedir + reader.Value;
-                        ImageCache.aig(backgroundPath);
-                        break;
+                    switch (reader.Name.ToLower())
+                    {
+                        case "id": Identifier = reader.Value; break;
+                        case "backcolor": BackgroundColor = ColorTranslator.FromHtml(reader.Value); break;
+                        case "forecolor": ForeColor = ColorTranslator.FromHtml(reader.Value); break;
+                        case "font": FontFamily = reader.Value; break;
+                        case "fontsize": FontSize = Convert.ToInt32(reader.Value); break;
+                        case "fontstyle": NormalFontStyle = StyleParser.ahz(reader.Value); break;
+                        case "focusfontstyle": FocusedFontStyle = StyleParser.ahz(reader.Value); break;
+                        case "margin": Margin = Convert.ToInt32(reader.Value); break;
+                        case "showcaption": ShowCaption = Convert.ToBoolean(reader.Value); break;
+                        case "background":
+                            backgroundPath = basedir + reader.Value;
+                            ImageCache.aig(backgroundPath);
+                            break;
+                    }
+                }
+                catch
+                {
                 }
             }
             reader.MoveToElement();

@@ -16,6 +16,7 @@ namespace Program.Tests
   <buttons id='grid' backcolor='#008000'><button_A original='Red_20_20.png'/></buttons>
   <toolbar id='tb' backcolor='#111111'><toolitem_Go/></toolbar>
   <tabs id='tabs' captionfontstyle='bold, italic' captionfocusfontstyle='nonsense'/>
+  <style id='bad' fontsize='big' margin='4'/>
   <unknown id='ignored'/>
 </skin>";
 
@@ -36,8 +37,10 @@ namespace Program.Tests
             Assert.Equal(6, label.GetBackground().GetHeight());
             TabStyle tabs = Assert.IsType<TabStyle>(skin.Lookup("Tabs"));
             Assert.Equal(FontStyle.Bold | FontStyle.Italic, tabs.CaptionFontStyle);
-            // A style word that does not parse keeps the default.
+            // A value that does not parse keeps the default.
             Assert.Equal(FontStyle.Underline, tabs.CaptionFocusFontStyle);
+            Theme bad = (Theme)skin.Lookup("bad");
+            Assert.Equal(new[] { 9, 4 }, new[] { bad.FontSize, bad.Margin });
             Assert.Null(skin.Lookup("ignored"));
             Assert.Null(skin.Lookup("nothing"));
         }
