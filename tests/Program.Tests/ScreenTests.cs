@@ -131,6 +131,8 @@ namespace Program.Tests
         {
             string folder = Harness.NewFolder();
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "languages")).FullName, "Deutsch.txt"), "Settings.About=Über\n");
+            string other = Directory.CreateDirectory(Path.Combine(folder, "skins", "Other")).FullName;
+            File.WriteAllText(Path.Combine(other, "skin.xml"), File.ReadAllText(Path.Combine(folder, "skins", "Default", "skin.xml")).Replace("#202020", "#A00000"));
             AppConfig.Load(folder);
             Localization.Load(folder, AppConfig.Current.Language);
             using (SettingsForm form = OpenSettings())
@@ -138,6 +140,7 @@ namespace Program.Tests
                 ToolbarButton save = Harness.Field<ToolbarButton>(form, "menuSave");
                 TapIndicator(Harness.Field<TouchStateControl>(form, "cbFullscreen"));
                 Harness.Key(Harness.Field<TouchTabBar>(form, "comboLanguage"), Keys.Right);
+                Harness.Key(Harness.Field<TouchTabBar>(form, "comboSkin"), Keys.Right);
                 Harness.Tap(save, 5, 5);
                 Assert.False(save.__ne52d9c508c502347344d8c07());
             }
@@ -149,7 +152,10 @@ namespace Program.Tests
             Assert.Equal("Über", Localization.Current.GetValue("Settings.About", "About"));
             Assert.Equal("Battery Info", Localization.Current.GetValue("Settings.Battery", "Battery Info"));
             using (MainForm main = new MainForm())
+            {
                 Assert.Equal(FormWindowState.Maximized, main.WindowState);
+                Assert.Equal(0xA00000, Harness.Field<SmoothListbox>(main, "toolbar").BackColor.ToArgb() & 0xFFFFFF);
+            }
         }
 
         [Fact]
