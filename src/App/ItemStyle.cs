@@ -63,18 +63,5 @@ namespace App
         {
             return Image(idleIndicatorPath);
         }
-
-        // A missing or unloadable image yields null.
-        private static SkinElement Image(string path)
-        {
-            try
-            {
-                return ImageCache.ge(path);
-            }
-            catch
-            {
-            }
-            return null;
-        }
     }
 }

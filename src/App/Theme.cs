@@ -113,9 +113,15 @@ namespace App
         /// </summary>
         public SkinElement GetBackground()
         {
+            return Image(backgroundPath);
+        }
+
+        // A missing or unloadable image yields null.
+        protected static SkinElement Image(string path)
+        {
             try
             {
-                return ImageCache.ge(backgroundPath);
+                return ImageCache.ge(path);
             }
             catch
             {
