@@ -32,8 +32,6 @@ namespace App
         public void LoadSkin(ScriptContext skin, string tabStyle, string panelStyle)
         {
             this.skin = skin;
-            elementName = tabStyle;
-            itemElementName = panelStyle;
             tabBar.BindStyle(skin, tabStyle);
             panels = skin.Lookup(panelStyle) as PanelCollection;
             if (panels != null && panels.BackgroundColor != Color.Transparent)

@@ -16,13 +16,11 @@ namespace App
         public void LoadSkin(ScriptContext skin, string pageStyle, string itemStyle)
         {
             this.skin = skin;
-            elementName = pageStyle;
             itemElementName = itemStyle;
             ScrollBarSkin style = skin.Lookup(pageStyle) as ScrollBarSkin;
             if (style != null)
             {
                 scrollBarSkin = style;
-                theme = style;
                 if (style.BackgroundColor != Color.Transparent)
                     BackColor = style.BackgroundColor;
                 ForeColor = style.ForeColor;
