@@ -12,8 +12,8 @@ namespace App
         /// given in blendFunction; both handles must be device contexts from the same device.
         /// </summary>
         [DllImport("coredll.dll", EntryPoint = "AlphaBlend")]
-        public static extern int AlphaBlend(IntPtr hdcSource, int xSrc, int ySrc, int widthSrc, int heightSrc, IntPtr hdcDest,
-            int xDest, int yDest, int widthDest, int heightDest, BlendFunction blendFunction);
+        public static extern int AlphaBlend(IntPtr hdcDest, int xDest, int yDest, int widthDest, int heightDest, IntPtr hdcSource,
+            int xSrc, int ySrc, int widthSrc, int heightSrc, BlendFunction blendFunction);
 
         #endregion
 

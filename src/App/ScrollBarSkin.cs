@@ -28,6 +28,7 @@ namespace App
     private Bitmap indicatorBuffer;
     private int lastTotal;
     private int lastVisible;
+    private int lastHeight;
 
     public int Width = 10;
 
@@ -39,6 +40,11 @@ namespace App
       if (backgroundBuffer != null && backgroundBuffer.Height == height)
         return;
 
+      if (backgroundBuffer != null)
+      {
+        backgroundBuffer.Dispose();
+        backgroundBuffer = null;
+      }
       if (FlowBackground != null)
       {
         backgroundBuffer = new Bitmap(FlowBackground.Width, height);
@@ -83,7 +89,7 @@ namespace App
       // With no middle bitmap, a solid black strip Width pixels wide is used.
       backgroundBuffer = new Bitmap(Width, height);
       Graphics jt = Graphics.FromImage(backgroundBuffer);
-      jt.FillRectangle(new SolidBrush(Color.Black), 0, 0,
+      jt.FillRectangle(Brushes.Black, 0, 0,
         backgroundBuffer.Width, backgroundBuffer.Height);
       jt.Dispose();
     }
@@ -94,20 +100,27 @@ namespace App
       // With no items nothing is drawn, which also avoids dividing by zero below.
       if (total < 1)
       {
+        if (indicatorBuffer != null)
+          indicatorBuffer.Dispose();
         indicatorBuffer = null;
         return;
       }
 
-      // The cache key is total and visible only; a new height alone does not rebuild the
-      // indicator.
-      if (indicatorBuffer != null && lastTotal == total && lastVisible == visible)
+      // The cache key is height, total and visible.
+      if (indicatorBuffer != null && lastTotal == total && lastVisible == visible && lastHeight == height)
         return;
 
-      // Indicator height is proportional to the visible share. Example: height 200, total 50,
-      // visible 10 gives 40.
-      int indicatorHeight = Convert.ToInt32(Convert.ToDouble(height) / Convert.ToDouble(total) * visible);
+      if (indicatorBuffer != null)
+      {
+        indicatorBuffer.Dispose();
+        indicatorBuffer = null;
+      }
+      // Indicator height is proportional to the visible share, at least one pixel. Example:
+      // height 200, total 50, visible 10 gives 40.
+      int indicatorHeight = Math.Max(1, Convert.ToInt32(Convert.ToDouble(height) / Convert.ToDouble(total) * visible));
       lastTotal = total;
       lastVisible = visible;
+      lastHeight = height;
 
       if (FlowIndicator != null)
       {
@@ -150,7 +163,7 @@ namespace App
 
       indicatorBuffer = new Bitmap(Width, indicatorHeight);
       Graphics jt = Graphics.FromImage(indicatorBuffer);
-      jt.FillRectangle(new SolidBrush(Color.White), 0, 0,
+      jt.FillRectangle(Brushes.White, 0, 0,
         indicatorBuffer.Width, indicatorBuffer.Height);
       jt.Dispose();
     }

@@ -23,6 +23,10 @@ public partial class SkinElement : IDisposable {
             // nothing.
             resource = null;
         }
+        if (bitmap != null) {
+            bitmap.Dispose();
+        }
+        Attributes.Dispose();
     }
     Bitmap bitmap;
     ResourceHolder resource;

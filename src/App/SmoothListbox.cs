@@ -36,13 +36,18 @@ namespace App
       {
         components.Dispose();
       }
+      if (disposing && backBuffer != null)
+      {
+        backBuffer.Dispose();
+      }
       base.Dispose(disposing);
     }
 
     /// <summary>  Required method for Designer support - do not modify  the contents of this method with the code editor.</summary> 
     private void InitializeComponent()
     {
-      this.animationTimer = new System.Windows.Forms.Timer();
+      this.components = new System.ComponentModel.Container();
+      this.animationTimer = new System.Windows.Forms.Timer(this.components);
       this.itemsPanel = new System.Windows.Forms.Panel();
       this.SuspendLayout();
       // 
@@ -220,7 +225,7 @@ namespace App
     /// </summary>
     private Control GetItemControl(Control control)
     {
-      if (control == this || control == this.itemsPanel)
+      if (control == null || control == this || control == this.itemsPanel)
         return null;
       while (control.Parent != this.itemsPanel)
       {

@@ -40,9 +40,9 @@ namespace App
             }
             set
             {
-                // Recomputes caption metrics only when the text really changes; CompareTo throws
-                // if value is null.
-                if (captionText.CompareTo(value) != 0)
+                // Recomputes caption metrics only when the text really changes; a null text is
+                // stored like an empty one.
+                if (string.Compare(captionText, value) != 0)
                 {
                     captionText = value;
 
@@ -274,9 +274,8 @@ namespace App
         {
             item.Changed += new EventHandler(ItemSelect);
             // Appearance is looked up by the item's name in the current theme; a tile without an
-            // appearance keeps its own bounds, but ScaleControl and PaintOffscreen dereference
-            // appearance.
-            item.appearance = theme.Buttons[item.name];
+            // appearance keeps its own bounds and is not drawn.
+            theme.Buttons.TryGetValue(item.name, out item.appearance);
             if (item.appearance != null)
             {
                 item.bounds.Width = item.appearance.GetOriginal().GetWidth();
@@ -305,8 +304,8 @@ namespace App
         }
 
         /// <summary>
-        /// Lays out the tiles as a grid of equal-sized cells with equal gaps; every item is sized
-        /// from the first item's original image.
+        /// Lays out the tiles as a grid of equal-sized cells with equal gaps; every cell takes the
+        /// size of the first item, which AddTile took from its original image.
         /// </summary>
         private void ScaleControl()
         {
@@ -328,8 +327,8 @@ namespace App
             }
             if (items.Count > 0)
             {
-                int itemWidth = (items.Values.ElementAt(0)).appearance.GetOriginal().GetWidth();
-                int itemHeight = (items.Values.ElementAt(0)).appearance.GetOriginal().GetHeight();
+                int itemWidth = (items.Values.ElementAt(0)).bounds.Width;
+                int itemHeight = (items.Values.ElementAt(0)).bounds.Height;
                 int maximumWidth = itemWidth * columns;
                 Size size = this.ClientSize;
                 // Spreads leftover width across columns + 1 gaps; for example, width 240 with
@@ -444,22 +443,27 @@ namespace App
                     {
                         // The focused caption is drawn with the theme's focused style, while the
                         // family and size come from the control's font.
-                        Font boldFont = new Font(this.Font.Name, this.Font.Size, theme.FocusedFontStyle);
-                        gr.DrawString(captionText, boldFont, new SolidBrush(this.ForeColor), captionRect, drawFormat);
+                        using (Font boldFont = new Font(this.Font.Name, this.Font.Size, theme.FocusedFontStyle))
+                        using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                            gr.DrawString(captionText, boldFont, brush, captionRect, drawFormat);
                     }
                     else
                     {
-                        gr.DrawString(captionText, this.Font, new SolidBrush(this.ForeColor), captionRect, drawFormat);
+                        using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                            gr.DrawString(captionText, this.Font, brush, captionRect, drawFormat);
                     }
                 }
                 else
                 {
-                    gr.DrawString(captionText, this.Font, new SolidBrush(StyleParser.Dim(this.ForeColor)), captionRect, drawFormat);
+                    using (SolidBrush brush = new SolidBrush(StyleParser.Dim(this.ForeColor)))
+                        gr.DrawString(captionText, this.Font, brush, captionRect, drawFormat);
                 }
+                drawFormat.Dispose();
 
             }
             foreach (ChoiceItem item in items.Values)
             {
+                if (item.appearance == null) continue;
                 bool enabled = IsEnabled() && item.Enabled;
                 
                 SkinElement backgroundBitmap = null;

@@ -47,6 +47,7 @@ namespace App
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && (components != null)) { components.Dispose(); }
+			if (disposing) { BackgroundBitmap(); }
 			base.Dispose(disposing);
 		}
 		#endregion
@@ -263,11 +264,12 @@ namespace App
 					{
 						myfont = new Font(Font.Name, Font.Size, States.FocusedFontStyle);
 					}
-					g.DrawString(Text, myfont, new SolidBrush(ForeColor), x, y);
+					using (SolidBrush brush = new SolidBrush(ForeColor)) { g.DrawString(Text, myfont, brush, x, y); }
+					if (myfont != Font) { myfont.Dispose(); }
 				}
 				else
 				{
-					g.DrawString(Text, Font, new SolidBrush(StyleParser.Dim(ForeColor)), x, y);
+					using (SolidBrush brush = new SolidBrush(StyleParser.Dim(ForeColor))) { g.DrawString(Text, Font, brush, x, y); }
 				}
 			}
 			// draw overlay if neccessary
@@ -344,7 +346,7 @@ namespace App
 			{
 				// Setting the same text is a no-op; a change measures it with the current Font
 				// before layout.
-				if (text.CompareTo(value) == 0) { return; }
+				if (string.Compare(text, value) == 0) { return; }
 				text = value;
 				Graphics g = CreateGraphics();
 				textSize = g.MeasureString(Text, Font);
@@ -471,7 +473,7 @@ namespace App
 				if (value != stateKey)
 				{
 					stateKey = value;
-					PositionElements();
+					CreateStyle();
 				}
 			}
 		}
@@ -553,8 +555,8 @@ namespace App
 
 		#region RenderBitmap
 		/// <summary>
-		/// When caching is off, the caller takes over the bitmap and the control drops its
-		/// reference.
+		/// The caller owns the returned bitmap: when caching is off the control drops its
+		/// reference, else the caller gets a copy of the cached one.
 		/// </summary>
 		public Bitmap RenderBitmap()
 		{
@@ -563,6 +565,10 @@ namespace App
 			if (!cacheBitmap)
 			{
 				cachedBitmap = null;
+			}
+			else
+			{
+				mybitmap = (Bitmap)cachedBitmap.Clone();
 			}
 			return mybitmap;
 		}

@@ -121,16 +121,16 @@ namespace App
       if (!string.IsNullOrEmpty(_caption))
         captionHeight = captionMarginY * 2 + Convert.ToInt32(captionSize.Height);
 
-      // A size of zero means no arrow image set it in ApplyStyle, so the arrow becomes a square
-      // three quarters of the height left under the caption. Example: height 41 with no caption
-      // gives 41 - 10 = 31.
-      if (leftButton.Height == 0)
+      // Without an arrow image, whose size ApplyStyle set, the arrow becomes a square three
+      // quarters of the height left under the caption. Example: height 41 with no caption gives
+      // 41 - 10 = 31.
+      if (style.GetLeftImage() == null)
       {
         leftButton.Height = ClientSize.Height - ClientSize.Height / 4 - captionHeight;
         leftButton.Width = leftButton.Height;
       }
 
-      if (rightButton.Height == 0)
+      if (style.GetRightImage() == null)
       {
         rightButton.Height = ClientSize.Height - ClientSize.Height / 4 - captionHeight;
         rightButton.Width = rightButton.Height;
@@ -155,10 +155,12 @@ namespace App
       this.ForeColor = style.ForeColor;
       this.Font = new Font(style.FontFamily, (float)style.FontSize, style.NormalFontStyle);
       captionFont = new Font(style.CaptionFontName, (float)style.CaptionFontSize, style.CaptionFontStyle);
+      Graphics g = this.CreateGraphics();
+      captionSize = g.MeasureString(_caption, captionFont);
+      g.Dispose();
       // Clearing the cached brushes forces GetForeBrush and GetShadowBrush to rebuild them with
       // the new colours.
-      ForeBrush = null;
-      ShadowBrush = null;
+      DisposeBrushes();
 
       if (style.GetLeftImage() != null)
       {
@@ -240,17 +242,20 @@ namespace App
         {
           if (this.Focused)
           {
-            Font focusFont = new Font(captionFont.Name, captionFont.Size, Style.CaptionFocusFontStyle);
-            g.DrawString(_caption, focusFont, new SolidBrush(this.ForeColor), (float)x, (float)y);
+            using (Font focusFont = new Font(captionFont.Name, captionFont.Size, Style.CaptionFocusFontStyle))
+            using (SolidBrush brush = new SolidBrush(this.ForeColor))
+              g.DrawString(_caption, focusFont, brush, (float)x, (float)y);
           }
           else
           {
-            g.DrawString(_caption, captionFont, new SolidBrush(this.ForeColor), (float)x, (float)y);
+            using (SolidBrush brush = new SolidBrush(this.ForeColor))
+              g.DrawString(_caption, captionFont, brush, (float)x, (float)y);
           }
         }
         else
         {
-          g.DrawString(_caption, captionFont, new SolidBrush(StyleParser.Dim(this.ForeColor)), (float)x, (float)y);
+          using (SolidBrush brush = new SolidBrush(StyleParser.Dim(this.ForeColor)))
+            g.DrawString(_caption, captionFont, brush, (float)x, (float)y);
         }
       }
 
@@ -325,6 +330,16 @@ namespace App
       if (ShadowBrush == null)
         ShadowBrush = new SolidBrush(HighlightColor);
       return ShadowBrush;
+    }
+
+    private void DisposeBrushes()
+    {
+      if (ForeBrush != null)
+        ForeBrush.Dispose();
+      if (ShadowBrush != null)
+        ShadowBrush.Dispose();
+      ForeBrush = null;
+      ShadowBrush = null;
     }
 
     #endregion Layout & Rendering
@@ -575,7 +590,11 @@ namespace App
     public Color HighlightColor
     {
       get { return highlightColor; }
-      set { highlightColor = value; }
+      set
+      {
+        highlightColor = value;
+        DisposeBrushes();
+      }
     }
     #endregion Item BackgroundColor
 
@@ -587,12 +606,14 @@ namespace App
     }
 
     /// <summary>
-    /// Leaves _selectedIndex and the arrow flags as they were, so SelectedItem can throw afterwards
-    /// and a later AddItem will not reselect index 0.
+    /// Clears the selection as well, so a later AddItem selects index 0 again.
     /// </summary>
     public void ClearItems()
     {
       items.Clear();
+      _selectedIndex = -1;
+      UpdateArrows();
+      InvalidateBitmap();
       Invalidate();
     }
     #endregion Item Special
@@ -681,9 +702,8 @@ namespace App
       get { return _caption; }
       set
       {
-        // CompareTo with a null value returns a positive number, so null is stored as the caption
-        // and breaks IsNullOrEmpty-free uses such as the next CompareTo.
-        if (_caption.CompareTo(value) != 0)
+        // string.Compare takes null on either side, so a null caption is stored like an empty one.
+        if (string.Compare(_caption, value) != 0)
         {
           _caption = value;
           Graphics g = this.CreateGraphics();
@@ -823,11 +843,13 @@ namespace App
     public Bitmap TakeSnapshot()
     {
       RenderBitmap(true);
-      // With RetainBitmap false the caller gets the only reference and the control draws a new
-      // bitmap next time.
+      // The caller owns the result: with RetainBitmap false it gets the only reference and the
+      // control draws a new bitmap next time, else it gets a copy of the cached one.
       var cpy = offscreenBitmap;
       if (!retainBitmap)
         offscreenBitmap = null;
+      else
+        cpy = (Bitmap)offscreenBitmap.Clone();
 
       return cpy;
     }
@@ -851,6 +873,8 @@ namespace App
       {
         if (components != null)
           components.Dispose();
+        InvalidateBitmap();
+        DisposeBrushes();
       }
       base.Dispose(disposing);
     }

@@ -101,6 +101,32 @@ namespace Program.Tests
                 Assert.Equal(1, bar.SelectedIndex);
                 Assert.Equal(3, activated);
                 Assert.Equal(new[] { 1 }, changed);
+
+                Bitmap snapshot = bar.TakeSnapshot();
+                bar.SelectedIndex = 2;
+                Assert.Equal(bar.Width, snapshot.Width);
+                bar.ClearItems();
+                bar.AddItem("d");
+                Assert.Equal("d", bar.SelectedItem.Caption);
+            }
+        }
+
+        [Fact]
+        public void Tab_bar_caption_set_before_its_style_is_measured_in_the_style_caption_font()
+        {
+            ScriptContext skin = Harness.Skin("<skin><tabs id='tabs' backcolor='#000000' captionfontsize='16'/></skin>");
+            TouchTabBar bar = new TouchTabBar();
+            using (Harness.Host(bar))
+            {
+                bar.AddItem("a");
+                bar.AddItem("b");
+                bar.Text = "Caption";
+                bar.BindStyle(skin, "tabs");
+                SizeF measured;
+                using (Graphics g = bar.CreateGraphics())
+                    measured = g.MeasureString("Caption", Harness.Field<Font>(bar, "captionFont"));
+
+                Assert.Equal(measured, Harness.Field<SizeF>(bar, "captionSize"));
             }
         }
 
@@ -128,6 +154,14 @@ namespace Program.Tests
                 Harness.Key(check, Keys.Space);
                 Assert.Equal(2, activated);
             }
+
+            TouchStateControl late = new TouchStateControl();
+            using (Harness.Host(late))
+            {
+                late.SetSource(skin, "CheckBox");
+                late.StateKey = "on";
+                Assert.Equal(new Size(20, 20), Harness.Field<Rectangle>(late, "indicatorBounds").Size);
+            }
         }
 
         [Fact]
@@ -142,7 +176,7 @@ namespace Program.Tests
             using (Harness.Host(grid))
             {
                 grid.BindSetting(skin, "grid");
-                foreach (string key in new[] { "a", "b", "c", "d" })
+                foreach (string key in new[] { "a", "b", "c", "d", "none" })
                     grid.AddTile(key, key.ToUpper(), 0);
                 Dictionary<string, ChoiceItem> tiles = Harness.Field<Dictionary<string, ChoiceItem>>(grid, "items");
                 List<string> keys = new List<string>();
@@ -153,6 +187,7 @@ namespace Program.Tests
                 Assert.Equal(new Rectangle(20, 40, 40, 40), tiles["a"].bounds);
                 Assert.Equal(new Rectangle(80, 40, 40, 40), tiles["b"].bounds);
                 Assert.Equal(new Rectangle(20, 120, 40, 40), tiles["d"].bounds);
+                Harness.Render(grid);
                 Harness.Tap(grid, b.X, b.Y);
                 Harness.Down(grid, b.X, b.Y);
                 Harness.Up(grid, c.X, c.Y);
@@ -212,6 +247,7 @@ namespace Program.Tests
                 Assert.Same(page, items[0].Parent);
                 Assert.Equal(Color.FromArgb(0, 0, 0x80).ToArgb(), items[0].BackColor.ToArgb());
                 Assert.False(WhiteAtRightEdge(list.PageAt(1)));
+                Assert.Equal(4, new ScrollBarSkin { Width = 4 }.RenderScrollBar(20, 1000, 20, 0).Width);
                 Harness.Down(page, 100, 150);
                 Harness.Move(page, 100, 100);
                 Harness.Up(page, 100, 100);
