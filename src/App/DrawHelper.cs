@@ -9,7 +9,7 @@ namespace App
         /// <summary>
         /// Attaches the three mouse handlers to the control and all its children, once each.
         /// </summary>
-        public static void ib(Control control, MouseEventHandler down, MouseEventHandler up, MouseEventHandler move, object unused)
+        public static void AttachMouseHandlers(Control control, MouseEventHandler down, MouseEventHandler up, MouseEventHandler move, object unused)
         {
             control.MouseDown -= down;
             control.MouseUp -= up;
@@ -19,28 +19,28 @@ namespace App
             control.MouseMove += move;
             foreach (Control child in control.Controls)
             {
-                ib(child, down, up, move, unused);
+                AttachMouseHandlers(child, down, up, move, unused);
             }
         }
 
         /// <summary>
         /// Detaches the three mouse handlers from the control and all its children.
         /// </summary>
-        public static void ib(Control control, MouseEventHandler down, MouseEventHandler up, MouseEventHandler move)
+        public static void DetachMouseHandlers(Control control, MouseEventHandler down, MouseEventHandler up, MouseEventHandler move)
         {
             control.MouseDown -= down;
             control.MouseUp -= up;
             control.MouseMove -= move;
             foreach (Control child in control.Controls)
             {
-                ib(child, down, up, move);
+                DetachMouseHandlers(child, down, up, move);
             }
         }
 
         /// <summary>
         /// Draws the text centred in the rectangle.
         /// </summary>
-        public static void ib(Graphics g, Rectangle bounds, Font font, Brush brush, string text)
+        public static void DrawCenteredText(Graphics g, Rectangle bounds, Font font, Brush brush, string text)
         {
             StringFormat format = new StringFormat();
             format.Alignment = StringAlignment.Center;

@@ -12,7 +12,7 @@ namespace App
         /// <summary>
         /// Returns the image, loading it on a miss; throws for a null or unloadable path.
         /// </summary>
-        public static SkinElement ge(string path)
+        public static SkinElement Get(string path)
         {
             SkinElement element;
             if (!elements.TryGetValue(path, out element))
@@ -26,11 +26,11 @@ namespace App
         /// <summary>
         /// Loads the image into the cache; an image that cannot be loaded is left out.
         /// </summary>
-        public static void aig(string path)
+        public static void Load(string path)
         {
             try
             {
-                ge(path);
+                Get(path);
             }
             catch
             {

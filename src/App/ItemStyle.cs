@@ -33,7 +33,7 @@ namespace App
                     case "idleindicator": idleIndicatorPath = path; break;
                     default: continue;
                 }
-                ImageCache.aig(path);
+                ImageCache.Load(path);
             }
             reader.MoveToElement();
             return true;

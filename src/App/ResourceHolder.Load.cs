@@ -7,7 +7,7 @@ namespace App
         /// <summary>
         /// Loads a PNG with its alpha channel.
         /// </summary>
-        public static ResourceHolder fj(string path)
+        public static ResourceHolder Load(string path)
         {
             if (factory == null)
             {

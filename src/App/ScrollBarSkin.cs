@@ -309,7 +309,7 @@ namespace App
         {
           try
           {
-            Selector = ImageCache.ge(type + reader.Value.ToString());
+            Selector = ImageCache.Get(type + reader.Value.ToString());
           }
           catch
           {

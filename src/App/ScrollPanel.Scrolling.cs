@@ -43,7 +43,7 @@ namespace App
                 item.Skin(skin, itemElementName);
             }
             Controls.Add(control);
-            DrawHelper.ib(this, mouseDownHandler, mouseUpHandler, mouseMoveHandler, null);
+            DrawHelper.AttachMouseHandlers(this, mouseDownHandler, mouseUpHandler, mouseMoveHandler, null);
             AdjustLayout();
         }
 

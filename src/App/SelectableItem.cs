@@ -12,7 +12,7 @@ namespace App
         protected int index;
 
         // Shows the pressed look on or off.
-        public void __n084fed08b978af4d7d196a74(bool value)
+        public void SetPressed(bool value)
         {
             if (pressed != value)
             {
@@ -22,13 +22,13 @@ namespace App
         }
 
         // Whether the item may be invoked.
-        public bool __ne52d9c508c502347344d8c07()
+        public bool CanInvoke()
         {
             return enabled;
         }
 
         // Sets the item's index.
-        public void __ndbc1b4c900ffe48d575b5da5(int value)
+        public void SetIndex(int value)
         {
             index = value;
         }

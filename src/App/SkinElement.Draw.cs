@@ -5,7 +5,7 @@ namespace App
     public partial class SkinElement
     {
         // Loads a bitmap that is no PNG.
-        private void aif(string path)
+        private void LoadBitmap(string path)
         {
             bitmap = new Bitmap(path);
         }

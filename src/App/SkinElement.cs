@@ -5,13 +5,13 @@ using System.Drawing.Imaging;
 namespace App {
 public partial class SkinElement : IDisposable {
     public SkinElement(string path) {
-        // Extension match ignores case; PNG paths return before aif runs.
+        // Extension match ignores case; PNG paths return before LoadBitmap runs.
         if (path.ToLower().EndsWith(".png")) {
-            resource = ResourceHolder.fj(path);
+            resource = ResourceHolder.Load(path);
             IsPng = true;
             return;
         }
-        aif(path);
+        LoadBitmap(path);
     }
     ~SkinElement() {
         Dispose();

@@ -167,7 +167,7 @@ namespace App
         if (this.pressedItem != null)
         {
           if (this.pressedItem is SelectableItem)
-            (this.pressedItem as SelectableItem).__n084fed08b978af4d7d196a74(false);
+            (this.pressedItem as SelectableItem).SetPressed(false);
           this.pressedItem = null;
         }
         AdjustPanelLeft((int)step);
@@ -249,7 +249,7 @@ namespace App
 
         if (pressedItem != null && pressedItem is SelectableItem)
         {
-          (this.pressedItem as SelectableItem).__n084fed08b978af4d7d196a74(true);
+          (this.pressedItem as SelectableItem).SetPressed(true);
         }
       }
     }
@@ -296,7 +296,7 @@ namespace App
       {
         if (control is SelectableItem)
         {
-          if ((control as SelectableItem).__ne52d9c508c502347344d8c07())
+          if ((control as SelectableItem).CanInvoke())
           {
             InvokeItem(control);
           }
@@ -313,7 +313,7 @@ namespace App
     {
       if (this.pressedItem != null && pressedItem is SelectableItem)
       {
-        (this.pressedItem as SelectableItem).__n084fed08b978af4d7d196a74(false);
+        (this.pressedItem as SelectableItem).SetPressed(false);
       }
 
       bool bIsDrag = false;
@@ -414,9 +414,9 @@ namespace App
           button.Height = this.CurrentSkin.Margin;
 
         ItemStyle style = null;
-        this.Skin.ToolItems.TryGetValue(button.aag.ToLower(), out style);
+        this.Skin.ToolItems.TryGetValue(button.ItemName.ToLower(), out style);
         if (style != null)
-          button.aai(style);
+          button.ApplyStyle(style);
       }
 
       // The same control may be added only once; a duplicate throws instead of being placed twice.
@@ -425,9 +425,9 @@ namespace App
         this.itemsPanel.Controls.Add(control);
         this.ArrangeItems();
         if (control is SelectableItem)
-          (control as SelectableItem).__ndbc1b4c900ffe48d575b5da5(this.itemsPanel.Controls.Count - 1);
+          (control as SelectableItem).SetIndex(this.itemsPanel.Controls.Count - 1);
 
-        DrawHelper.ib(this, this.mouseDownHandler, this.mouseUpHandler, this.mouseMoveHandler, null);
+        DrawHelper.AttachMouseHandlers(this, this.mouseDownHandler, this.mouseUpHandler, this.mouseMoveHandler, null);
       }
       else
         throw new ArgumentException("Each item in SmoothListbox must be a unique Control", "control");
@@ -436,13 +436,13 @@ namespace App
     public void RemoveItem(Control control)
     {
       this.itemsPanel.Controls.Remove(control);
-      DrawHelper.ib(control, this.mouseDownHandler, this.mouseUpHandler, this.mouseMoveHandler);
+      DrawHelper.DetachMouseHandlers(control, this.mouseDownHandler, this.mouseUpHandler, this.mouseMoveHandler);
       // Remaining selectable items are given their new index after a removal.
       for (int i1 = 0; i1 < itemsPanel.Controls.Count; i1++)
       {
         Control item = itemsPanel.Controls[i1];
         if (item is SelectableItem)
-          (item as SelectableItem).__ndbc1b4c900ffe48d575b5da5(i1);
+          (item as SelectableItem).SetIndex(i1);
       }
       this.ArrangeItems();
     }
@@ -489,9 +489,9 @@ namespace App
           if (button != null)
           {
             ItemStyle style = null;
-            this.Skin.ToolItems.TryGetValue(button.aag.ToLower(), out style);
+            this.Skin.ToolItems.TryGetValue(button.ItemName.ToLower(), out style);
             if (style != null)
-              button.aai(style);
+              button.ApplyStyle(style);
             if (button.Height == 0)
               button.Height = this.CurrentSkin.Margin;
           }

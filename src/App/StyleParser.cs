@@ -9,7 +9,7 @@ namespace App
         /// Parses "bold", "italic", "underline", "strikeout" or "regular", comma-separated and in
         /// any case; an unknown word throws.
         /// </summary>
-        public static FontStyle ahz(string value)
+        public static FontStyle ParseFontStyle(string value)
         {
             return (FontStyle)Enum.Parse(typeof(FontStyle), value, true);
         }

@@ -37,27 +37,27 @@ namespace App
           // passed to ImageCache.
           if (reader.Value.ToString() != "")
             LeftImagePath = type + reader.Value.ToString();
-          ImageCache.aig(LeftImagePath);
+          ImageCache.Load(LeftImagePath);
         } else
         if ((reader.Name.ToLower().CompareTo("leftinv") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
           if (reader.Value.ToString() != "")
             LeftInvImagePath = type + reader.Value.ToString();
-          ImageCache.aig(LeftInvImagePath);
+          ImageCache.Load(LeftInvImagePath);
         }
         else
         if ((reader.Name.ToLower().CompareTo("right") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
           if (reader.Value.ToString() != "")
             RightImagePath = type + reader.Value.ToString();
-          ImageCache.aig(RightImagePath);
+          ImageCache.Load(RightImagePath);
         }
         else
         if ((reader.Name.ToLower().CompareTo("rightinv") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
           if (reader.Value.ToString() != "")
             RightInvImagePath = type + reader.Value.ToString();
-          ImageCache.aig(RightInvImagePath);
+          ImageCache.Load(RightInvImagePath);
         } else
         // Caption Font Parameter
         if (reader.Name.ToLower().CompareTo("captionfontsize") == 0)
@@ -84,7 +84,7 @@ namespace App
         {
           try
           {
-            CaptionFontStyle = StyleParser.ahz(reader.Value);
+            CaptionFontStyle = StyleParser.ParseFontStyle(reader.Value);
           }
           catch
           {
@@ -94,7 +94,7 @@ namespace App
         {
           try
           {
-            CaptionFocusFontStyle = StyleParser.ahz(reader.Value);
+            CaptionFocusFontStyle = StyleParser.ParseFontStyle(reader.Value);
           }
           catch
           {
@@ -112,7 +112,7 @@ namespace App
     {
       try
       {
-        return ImageCache.ge(LeftImagePath);
+        return ImageCache.Get(LeftImagePath);
       }
       catch
       {
@@ -124,7 +124,7 @@ namespace App
     {
       try
       {
-        return ImageCache.ge(LeftInvImagePath);
+        return ImageCache.Get(LeftInvImagePath);
       }
       catch
       {
@@ -136,7 +136,7 @@ namespace App
     {
       try
       {
-        return ImageCache.ge(RightImagePath);
+        return ImageCache.Get(RightImagePath);
       }
       catch
       {
@@ -148,7 +148,7 @@ namespace App
     {
       try
       {
-        return ImageCache.ge(RightInvImagePath);
+        return ImageCache.Get(RightInvImagePath);
       }
       catch
       {

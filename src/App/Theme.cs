@@ -85,13 +85,13 @@ namespace App
                         case "forecolor": ForeColor = ColorTranslator.FromHtml(reader.Value); break;
                         case "font": FontFamily = reader.Value; break;
                         case "fontsize": FontSize = Convert.ToInt32(reader.Value); break;
-                        case "fontstyle": NormalFontStyle = StyleParser.ahz(reader.Value); break;
-                        case "focusfontstyle": FocusedFontStyle = StyleParser.ahz(reader.Value); break;
+                        case "fontstyle": NormalFontStyle = StyleParser.ParseFontStyle(reader.Value); break;
+                        case "focusfontstyle": FocusedFontStyle = StyleParser.ParseFontStyle(reader.Value); break;
                         case "margin": Margin = Convert.ToInt32(reader.Value); break;
                         case "showcaption": ShowCaption = Convert.ToBoolean(reader.Value); break;
                         case "background":
                             backgroundPath = basedir + reader.Value;
-                            ImageCache.aig(backgroundPath);
+                            ImageCache.Load(backgroundPath);
                             break;
                     }
                 }
@@ -121,7 +121,7 @@ namespace App
         {
             try
             {
-                return ImageCache.ge(path);
+                return ImageCache.Get(path);
             }
             catch
             {

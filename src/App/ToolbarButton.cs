@@ -8,12 +8,12 @@ namespace App
     /// </summary>
     public class ToolbarButton : SelectableItem
     {
-        public string aag;
+        public string ItemName;
         private ItemStyle style;
 
         public ToolbarButton(string name, int index, int height)
         {
-            aag = name;
+            ItemName = name;
             this.index = index;
             Height = height;
             Width = height;
@@ -22,7 +22,7 @@ namespace App
         /// <summary>
         /// Applies the style; the button takes the width of its image.
         /// </summary>
-        public void aai(ItemStyle style)
+        public void ApplyStyle(ItemStyle style)
         {
             this.style = style;
             BackColor = style.BackgroundColor;
@@ -34,7 +34,7 @@ namespace App
             }
             else
             {
-                Width = TextRenderer.MeasureText(aag, Font).Width + 16;
+                Width = TextRenderer.MeasureText(ItemName, Font).Width + 16;
             }
             Invalidate();
         }
@@ -73,7 +73,7 @@ namespace App
             }
             using (Brush brush = new SolidBrush(color))
             {
-                DrawHelper.ib(e.Graphics, ClientRectangle, Font, brush, aag);
+                DrawHelper.DrawCenteredText(e.Graphics, ClientRectangle, Font, brush, ItemName);
             }
         }
     }

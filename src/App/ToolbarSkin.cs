@@ -19,7 +19,7 @@ namespace App
         try
         {
           // A missing or failing image lookup yields null instead of an exception.
-          return ImageCache.ge(this.leftSkinName);
+          return ImageCache.Get(this.leftSkinName);
         }
         catch { }
         return null;
@@ -32,7 +32,7 @@ namespace App
       {
         try
         {
-          return ImageCache.ge(this.rightSkinName);
+          return ImageCache.Get(this.rightSkinName);
         }
         catch { }
         return null;
@@ -52,12 +52,12 @@ namespace App
         if (reader.Name.ToLower().CompareTo("left") == 0 && !String.IsNullOrEmpty(reader.Value))
         {
           this.leftSkinName = apath + reader.Value.ToString();
-          ImageCache.aig(leftSkinName);
+          ImageCache.Load(leftSkinName);
         }
         else if (reader.Name.ToLower().CompareTo("right") == 0 && !String.IsNullOrEmpty(reader.Value))
         {
           this.rightSkinName = apath + reader.Value.ToString();
-          ImageCache.aig(rightSkinName);
+          ImageCache.Load(rightSkinName);
         }
       }
 

@@ -263,7 +263,7 @@ namespace App
       TabItem item = GetItem(_selectedIndex);
       if (item != null && !string.IsNullOrEmpty(item.Caption))
       {
-        DrawHelper.ib(g, new Rectangle(0, captionHeight, ClientRectangle.Width, ClientRectangle.Height - captionHeight),
+        DrawHelper.DrawCenteredText(g, new Rectangle(0, captionHeight, ClientRectangle.Width, ClientRectangle.Height - captionHeight),
           this.Font, GetForeBrush(), item.Caption);
       }
 
@@ -276,7 +276,7 @@ namespace App
           // the held arrow is drawn with the highlight brush.
           if (PressedDirection == -1)
             brush = GetShadowBrush();
-          DrawHelper.ib(g, leftButton, this.Font, brush, "<");
+          DrawHelper.DrawCenteredText(g, leftButton, this.Font, brush, "<");
         }
         else
         {
@@ -298,7 +298,7 @@ namespace App
           Brush brush = GetForeBrush();
           if (PressedDirection == 1)
             brush = GetShadowBrush();
-          DrawHelper.ib(g, rightButton, this.Font, brush, ">");
+          DrawHelper.DrawCenteredText(g, rightButton, this.Font, brush, ">");
         }
         else
         {

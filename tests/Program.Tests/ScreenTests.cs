@@ -116,13 +116,13 @@ namespace Program.Tests
                 Assert.Equal(new[] { "English", "Deutsch" }, new[] { languages.GetItem(0).Caption, languages.GetItem(1).Caption });
                 Assert.Equal("Deutsch", languages.SelectedItem.Caption);
                 Assert.Equal(new[] { "on", "on", "off" }, new[] { "cbFullscreen", "cbSmooth", "cbCache" }.Select(name => Harness.Field<TouchStateControl>(form, name).StateKey));
-                Assert.False(save.__ne52d9c508c502347344d8c07());
+                Assert.False(save.CanInvoke());
                 Harness.Tap(cache, 2, 2);
                 Assert.Equal("off", cache.StateKey);
-                Assert.False(save.__ne52d9c508c502347344d8c07());
+                Assert.False(save.CanInvoke());
                 TapIndicator(cache);
                 Assert.Equal("on", cache.StateKey);
-                Assert.True(save.__ne52d9c508c502347344d8c07());
+                Assert.True(save.CanInvoke());
             }
         }
 
@@ -142,7 +142,7 @@ namespace Program.Tests
                 Harness.Key(Harness.Field<TouchTabBar>(form, "comboLanguage"), Keys.Right);
                 Harness.Key(Harness.Field<TouchTabBar>(form, "comboSkin"), Keys.Right);
                 Harness.Tap(save, 5, 5);
-                Assert.False(save.__ne52d9c508c502347344d8c07());
+                Assert.False(save.CanInvoke());
             }
 
             AppConfig.Load(folder);
