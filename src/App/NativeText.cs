@@ -6,8 +6,8 @@ namespace App
 {
     internal static class NativeText
     {
-        private static int STICKY = 1024;
-        private static int VK_F11 = 16;
+        private static int DT_CALCRECT = 1024;
+        private static int DT_WORDBREAK = 16;
 
         private struct NativeRect
         {
