@@ -211,9 +211,9 @@ namespace App
     /// Attribute names match case-sensitively here, unlike TabStyle; bad values or unloadable files
     /// are skipped.
     /// </summary>
-    public override bool ReadAttributes(XmlReader reader, string type)
+    public override bool ReadAttributes(XmlReader reader, string basedir)
     {
-      base.ReadAttributes(reader, type);
+      base.ReadAttributes(reader, basedir);
       reader.MoveToElement();
       while (reader.MoveToNextAttribute())
       {
@@ -243,7 +243,7 @@ namespace App
         {
           try
           {
-            TopBackground = new Bitmap(type + reader.Value.ToString());
+            TopBackground = new Bitmap(basedir + reader.Value.ToString());
           }
           catch
           {
@@ -254,7 +254,7 @@ namespace App
         {
           try
           {
-            BottomBackground = new Bitmap(type + reader.Value.ToString());
+            BottomBackground = new Bitmap(basedir + reader.Value.ToString());
           }
           catch
           {
@@ -265,7 +265,7 @@ namespace App
         {
           try
           {
-            FlowBackground = new Bitmap(type + reader.Value.ToString());
+            FlowBackground = new Bitmap(basedir + reader.Value.ToString());
           }
           catch
           {
@@ -276,7 +276,7 @@ namespace App
         {
           try
           {
-            TopIndicator = new Bitmap(type + reader.Value.ToString());
+            TopIndicator = new Bitmap(basedir + reader.Value.ToString());
           }
           catch
           {
@@ -287,7 +287,7 @@ namespace App
         {
           try
           {
-            BottomIndicator = new Bitmap(type + reader.Value.ToString());
+            BottomIndicator = new Bitmap(basedir + reader.Value.ToString());
           }
           catch
           {
@@ -298,7 +298,7 @@ namespace App
         {
           try
           {
-            FlowIndicator = new Bitmap(type + reader.Value.ToString());
+            FlowIndicator = new Bitmap(basedir + reader.Value.ToString());
           }
           catch
           {
@@ -309,7 +309,7 @@ namespace App
         {
           try
           {
-            Selector = ImageCache.Get(type + reader.Value.ToString());
+            Selector = ImageCache.Get(basedir + reader.Value.ToString());
           }
           catch
           {

@@ -7,7 +7,7 @@ namespace App
   public class TabStyle : Theme, IStyle
   {
     /// <summary>
-    /// Paths are the style's type prefix joined with the attribute value; the getters below look
+    /// Paths are the skin folder joined with the attribute value; the getters below look
     /// them up in ImageCache.
     /// </summary>
     internal string LeftImagePath;
@@ -25,9 +25,9 @@ namespace App
     /// Attribute names are matched ignoring case; sizes or styles that fail to parse leave the
     /// default value.
     /// </summary>
-    public override bool ReadAttributes(XmlReader reader, string type)
+    public override bool ReadAttributes(XmlReader reader, string basedir)
     {
-      base.ReadAttributes(reader, type);
+      base.ReadAttributes(reader, basedir);
       reader.MoveToElement();
       while (reader.MoveToNextAttribute())
       {
@@ -36,27 +36,27 @@ namespace App
           // An empty value is screened out by the outer test, so a path is always set before it is
           // passed to ImageCache.
           if (reader.Value.ToString() != "")
-            LeftImagePath = type + reader.Value.ToString();
+            LeftImagePath = basedir + reader.Value.ToString();
           ImageCache.Load(LeftImagePath);
         } else
         if ((reader.Name.ToLower().CompareTo("leftinv") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
           if (reader.Value.ToString() != "")
-            LeftInvImagePath = type + reader.Value.ToString();
+            LeftInvImagePath = basedir + reader.Value.ToString();
           ImageCache.Load(LeftInvImagePath);
         }
         else
         if ((reader.Name.ToLower().CompareTo("right") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
           if (reader.Value.ToString() != "")
-            RightImagePath = type + reader.Value.ToString();
+            RightImagePath = basedir + reader.Value.ToString();
           ImageCache.Load(RightImagePath);
         }
         else
         if ((reader.Name.ToLower().CompareTo("rightinv") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
           if (reader.Value.ToString() != "")
-            RightInvImagePath = type + reader.Value.ToString();
+            RightInvImagePath = basedir + reader.Value.ToString();
           ImageCache.Load(RightInvImagePath);
         } else
         // Caption Font Parameter

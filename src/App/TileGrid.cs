@@ -19,10 +19,10 @@ namespace App
         private Point mouseDown = Point.Empty;
         private Point mousePos = Point.Empty;
         private ButtonCollection theme = new ButtonCollection();
-        private bool _stop;
+        private bool layoutSuspended;
         private bool scale = true;
         private Bitmap backgroundOffscreenBitmap;
-        private bool isTransparent = true;
+        private bool isShown = true;
         protected bool isEnabled = true;
         private int marginLeft = 8;
         private int marginTop = 8;
@@ -133,7 +133,7 @@ namespace App
                 this.isEnabled = isEnabled;
                 // While layout is suspended by BeginLayout, the repaint is deferred to EndLayout,
                 // which calls ScaleControl.
-                if (!_stop)
+                if (!layoutSuspended)
                 {
                     PaintOffscreen();
                     Invalidate();
@@ -146,21 +146,20 @@ namespace App
         /// <returns></returns>
         public bool IsShown()
         {
-            return isTransparent;
+            return isShown;
         }
         /// <summary>
         /// Set flag if TileGrid is shown
         /// </summary>
-        /// <param name="isShown">Boolean flag</param>
-        public void SetShown(bool isShown)
+        /// <param name="shown">Boolean flag</param>
+        public void SetShown(bool shown)
         {            
-            // isTransparent serves as the shown flag here; when it is false, mouse input and
-            // painting are ignored.
-            if (this.isTransparent != isShown)
+            // When the grid is not shown, mouse input and painting are ignored.
+            if (this.isShown != shown)
             {
-                this.isTransparent = isShown;
-                this.Visible = isShown;
-                if (!_stop)
+                this.isShown = shown;
+                this.Visible = shown;
+                if (!layoutSuspended)
                 {
                     PaintOffscreen();
                     Invalidate();
@@ -203,9 +202,9 @@ namespace App
         /// </summary>
         public void BeginLayout()
         {
-            // Sets _stop so ScaleControl and the enabled/shown setters skip relayout and repaint
-            // until EndLayout.
-            _stop = true;
+            // Sets layoutSuspended so ScaleControl and the enabled/shown setters skip relayout and
+            // repaint until EndLayout.
+            layoutSuspended = true;
             this.SuspendLayout();
         }
         /// <summary>
@@ -215,9 +214,10 @@ namespace App
         /// <param name="invalidate">Boolean flag</param>
         public void EndLayout(bool invalidate)
         {
-            _stop = false;
+            layoutSuspended = false;
             this.ResumeLayout(invalidate);
-            // Relayout runs after _stop is cleared; otherwise ScaleControl would return at once.
+            // Relayout runs after layoutSuspended is cleared; otherwise ScaleControl would return at
+            // once.
             ScaleControl();
         }
         /// <summary>
@@ -260,10 +260,10 @@ namespace App
         /// </summary>
         /// <param name="uniqueKey">Unique name</param>
         /// <param name="title">Displayed text</param>
-        /// <param name="column">Value passed to the item</param>
-        public void AddTile(string uniqueKey, string title, int column)
+        /// <param name="index">Value passed to the item</param>
+        public void AddTile(string uniqueKey, string title, int index)
         {
-            ChoiceItem item = new ChoiceItem(uniqueKey, title, column);
+            ChoiceItem item = new ChoiceItem(uniqueKey, title, index);
             AddTile(item);
         }
         /// <summary>
@@ -309,7 +309,7 @@ namespace App
         /// </summary>
         private void ScaleControl()
         {
-            if (_stop) return;
+            if (layoutSuspended) return;
             int height = 0;
 
             // In auto layout the control takes exactly the size of the skin background.
@@ -506,7 +506,7 @@ namespace App
         void Element_MouseDown(object sender, MouseEventArgs e)
         {
             // Touches are ignored while the grid is disabled or hidden.
-            if (!isEnabled || !isTransparent) return;
+            if (!isEnabled || !isShown) return;
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
                 // Converts the point from the sender's coordinates into this control, so events
@@ -531,7 +531,7 @@ namespace App
 
         void Element_MouseUp(object sender, MouseEventArgs e)
         {
-            if (!isEnabled || !isTransparent) return;
+            if (!isEnabled || !isShown) return;
             Point point = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
             ChoiceItem item = FindItemByPoint(point);                        
             if (item != null)
@@ -571,7 +571,7 @@ namespace App
         protected override void OnPaint(PaintEventArgs e)
         {
             // A hidden grid draws nothing.
-            if (!isTransparent) return;
+            if (!isShown) return;
             PaintOffscreen(true);
             try
             {

@@ -41,9 +41,9 @@ namespace App
     #endregion
 
     #region a d d
-    public override bool ReadXml(System.Xml.XmlReader reader, String apath)
+    public override bool ReadXml(System.Xml.XmlReader reader, String basedir)
     {
-      base.ReadXml(reader, apath);
+      base.ReadXml(reader, basedir);
       reader.MoveToElement();
       while (reader.MoveToNextAttribute())
       {
@@ -51,12 +51,12 @@ namespace App
         // later lookups find them.
         if (reader.Name.ToLower().CompareTo("left") == 0 && !String.IsNullOrEmpty(reader.Value))
         {
-          this.leftSkinName = apath + reader.Value.ToString();
+          this.leftSkinName = basedir + reader.Value.ToString();
           ImageCache.Load(leftSkinName);
         }
         else if (reader.Name.ToLower().CompareTo("right") == 0 && !String.IsNullOrEmpty(reader.Value))
         {
-          this.rightSkinName = apath + reader.Value.ToString();
+          this.rightSkinName = basedir + reader.Value.ToString();
           ImageCache.Load(rightSkinName);
         }
       }
@@ -73,7 +73,7 @@ namespace App
           ToolItems.Add(itemName, new ItemStyle());
           ToolItems[itemName].SetPriority(GetPriority());
 
-          this.ToolItems[itemName].ReadXml(reader, apath);
+          this.ToolItems[itemName].ReadXml(reader, basedir);
           // Items with a transparent background take the toolbar's background colour.
           if (this.ToolItems[itemName].BackgroundColor == System.Drawing.Color.Transparent)
             this.ToolItems[itemName].BackgroundColor = this.BackgroundColor;

@@ -52,7 +52,7 @@ namespace App
 		}
 		#endregion
 
-		#region Initializiation
+		#region Initialization
 		#region InitializeComponent
 		/// <summary>
 		/// BeginUpdate holds PositionElements back while the handlers are attached, and EndUpdate
@@ -134,11 +134,11 @@ namespace App
 		}
 		#endregion
 
-		#region OnDoublClick
+		#region OnActivated
 		/// <summary>
 		/// Raises Activated; this runs for a mouse-up inside the indicator or for any key press.
 		/// </summary>
-		private void OnDoublClick()
+		private void OnActivated()
 		{
 			if (activated != null)
 			{
@@ -372,11 +372,11 @@ namespace App
 		}
 		#endregion
 
-		#region Active (StyleHeight)
+		#region StyleHeight
 		/// <summary>
 		/// Controls whether the style's background image height overrides the control height.
 		/// </summary>
-		public bool Active
+		public bool StyleHeight
 		{
 			get { return styleHeight; }
 			set
@@ -390,8 +390,8 @@ namespace App
 		}
 		#endregion
 
-		#region hmargin
-		public int RightMargin
+		#region HorizontalMargin
+		public int HorizontalMargin
 		{
 			get { return hMargin; }
 			set
@@ -405,8 +405,8 @@ namespace App
 		}
 		#endregion
 
-		#region vmargin
-		public int BottomMargin
+		#region VerticalMargin
+		public int VerticalMargin
 		{
 			get { return vMargin; }
 			set
@@ -610,7 +610,7 @@ namespace App
 			// coordinates.
 			if (textVisible && indicatorBounds.Contains(new Point(e.X, e.Y)))
 			{
-				OnDoublClick();
+				OnActivated();
 			}
 		}
 		#endregion
@@ -620,7 +620,7 @@ namespace App
 		{
 			if (textVisible)
 			{
-				OnDoublClick();
+				OnActivated();
 			}
 		}
 		#endregion

@@ -21,7 +21,7 @@ namespace App
     private SizeF captionSize;
     protected int PressedDirection;
     protected Brush ForeBrush;
-    protected Brush ShadowBrush;
+    protected Brush HighlightBrush;
     private LayoutMode alignment;
     private Font captionFont;
     private SkinElement overlay;
@@ -158,7 +158,7 @@ namespace App
       Graphics g = this.CreateGraphics();
       captionSize = g.MeasureString(_caption, captionFont);
       g.Dispose();
-      // Clearing the cached brushes forces GetForeBrush and GetShadowBrush to rebuild them with
+      // Clearing the cached brushes forces GetForeBrush and GetHighlightBrush to rebuild them with
       // the new colours.
       DisposeBrushes();
 
@@ -275,7 +275,7 @@ namespace App
           // PressedDirection is -1 while the left arrow is held, 1 for the right and 0 otherwise;
           // the held arrow is drawn with the highlight brush.
           if (PressedDirection == -1)
-            brush = GetShadowBrush();
+            brush = GetHighlightBrush();
           DrawHelper.DrawCenteredText(g, leftButton, this.Font, brush, "<");
         }
         else
@@ -297,7 +297,7 @@ namespace App
         {
           Brush brush = GetForeBrush();
           if (PressedDirection == 1)
-            brush = GetShadowBrush();
+            brush = GetHighlightBrush();
           DrawHelper.DrawCenteredText(g, rightButton, this.Font, brush, ">");
         }
         else
@@ -325,21 +325,21 @@ namespace App
       return ForeBrush;
     }
 
-    protected Brush GetShadowBrush()
+    protected Brush GetHighlightBrush()
     {
-      if (ShadowBrush == null)
-        ShadowBrush = new SolidBrush(HighlightColor);
-      return ShadowBrush;
+      if (HighlightBrush == null)
+        HighlightBrush = new SolidBrush(HighlightColor);
+      return HighlightBrush;
     }
 
     private void DisposeBrushes()
     {
       if (ForeBrush != null)
         ForeBrush.Dispose();
-      if (ShadowBrush != null)
-        ShadowBrush.Dispose();
+      if (HighlightBrush != null)
+        HighlightBrush.Dispose();
       ForeBrush = null;
-      ShadowBrush = null;
+      HighlightBrush = null;
     }
 
     #endregion Layout & Rendering
@@ -369,7 +369,7 @@ namespace App
       this.GotFocus += new System.EventHandler(base_GotFocus);
       this.Resize += new System.EventHandler(base_Resize);
       this.LostFocus += new System.EventHandler(base_LostFocus);
-      this.KeyDown += new System.Windows.Forms.KeyEventHandler(prBarOnKeyDown);
+      this.KeyDown += new System.Windows.Forms.KeyEventHandler(OnBarKeyDown);
       EndUpdate(false);
     }
 
@@ -477,14 +477,14 @@ namespace App
 
     #endregion Mouse Handling
 
-    #region CheckLeftRigt
+    #region UpdateArrows
     void UpdateArrows()
     {
       // Both flags are false for an empty strip, so no arrow is drawn.
       canMoveLeft = (_selectedIndex > 0); // check
       canMoveRight = (_selectedIndex < items.Count - 1);
     }
-    #endregion CheckLeftRigth
+    #endregion UpdateArrows
 
     #region Events
     void RaiseActivated()
@@ -787,7 +787,7 @@ namespace App
       return keyData == Keys.Left || keyData == Keys.Right || base.IsInputKey(keyData);
     }
 
-    private void prBarOnKeyDown(object sender, KeyEventArgs e)
+    private void OnBarKeyDown(object sender, KeyEventArgs e)
     {
       if (e.KeyCode == Keys.Left)
       {

@@ -48,23 +48,23 @@ namespace Screens
             this.caption.Skin(AppConfig.Skin, "wincaption");
             this.caption.SetLayout(LayoutMode.Stretch);
             this.caption.SetDescription(this.Text);
-            this.toolbarButton1 = new ToolbarButton("settings", 0, this.toolbar.Height);
-            this.toolbarButton2 = new ToolbarButton("close", 1, this.toolbar.Height);
-            this.toolbar.AddItem(this.toolbarButton1);
-            this.toolbar.AddItem(this.toolbarButton2);
+            this.settingsButton = new ToolbarButton("settings", 0, this.toolbar.Height);
+            this.closeButton = new ToolbarButton("close", 1, this.toolbar.Height);
+            this.toolbar.AddItem(this.settingsButton);
+            this.toolbar.AddItem(this.closeButton);
             this.toolbar.AddInvokedHandler(new InvokedHandler(this.toolbar_Invoked));
         }
 
         private void toolbar_Invoked(object sender, Control item)
         {
-            if (item == this.toolbarButton1)
+            if (item == this.settingsButton)
             {
                 using (SettingsForm settings = new SettingsForm())
                 {
                     settings.ShowDialog(this);
                 }
             }
-            else if (item == this.toolbarButton2)
+            else if (item == this.closeButton)
             {
                 this.Close();
             }

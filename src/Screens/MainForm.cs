@@ -7,8 +7,8 @@ namespace Screens
     public partial class MainForm : Form
     {
         private Rectangle lastBounds = Rectangle.Empty;
-        private ToolbarButton toolbarButton1;
-        private ToolbarButton toolbarButton2;
+        private ToolbarButton settingsButton;
+        private ToolbarButton closeButton;
         private ToolbarButton toolbarButton3;
         private ToolbarButton toolbarButton4;
         private ToolbarButton toolbarButton5;

@@ -38,7 +38,7 @@ namespace Screens
             cbFullscreen.Activated += new EventHandler(OnCheckActivated);
             cbSmooth.Activated += new EventHandler(OnCheckActivated);
             cbCache.Activated += new EventHandler(OnCheckActivated);
-            skin.AddInvokedHandler(new InvokedHandler(OnToolbarInvoked));
+            toolbar.AddInvokedHandler(new InvokedHandler(OnToolbarInvoked));
         }
 
         private static void SelectItem(TouchTabBar bar, string caption)

@@ -12,7 +12,7 @@ namespace Screens
             this.components = new System.ComponentModel.Container();
             this.caption = new ListItem();
             this.list = new PageList();
-            this.skin = new SmoothListbox();
+            this.toolbar = new SmoothListbox();
             this.panelLabel = new Panel();
             this.labelTitle = new Label();
             this.labelInfo = new Label();
@@ -48,10 +48,10 @@ namespace Screens
             this.panelLabel.Height = 60;
             this.panelLabel.Name = "panelLabel";
             // 
-            // skin
+            // toolbar
             // 
-            this.skin.Dock = DockStyle.Bottom;
-            this.skin.Name = "skin";
+            this.toolbar.Dock = DockStyle.Bottom;
+            this.toolbar.Name = "toolbar";
             // 
             // caption
             // 
@@ -69,7 +69,7 @@ namespace Screens
             this.ClientSize = new Size(240, 320);
             this.Controls.Add(this.list);
             this.Controls.Add(this.panelLabel);
-            this.Controls.Add(this.skin);
+            this.Controls.Add(this.toolbar);
             this.Controls.Add(this.caption);
             this.Name = "SettingsForm";
             this.Text = Localization.Current.GetValue("fSettings.Caption", "Settings");

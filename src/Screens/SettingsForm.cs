@@ -28,7 +28,7 @@ namespace Screens
         private ToolbarButton menuHelp;
         private System.ComponentModel.IContainer components;
         private PageList list;
-        private SmoothListbox skin;
+        private SmoothListbox toolbar;
         private System.Windows.Forms.Panel panelLabel;
         private System.Windows.Forms.Label labelTitle;
         private System.Windows.Forms.Label labelInfo;
@@ -55,7 +55,7 @@ namespace Screens
             }
             // Skins are loaded before LoadControls and before toolbar buttons are created, because
             // the buttons use the skinned toolbar height.
-            skin.LoadSkin(AppConfig.Skin, "toolbar");
+            toolbar.LoadSkin(AppConfig.Skin, "toolbar");
             list.LoadSkin(AppConfig.Skin, "tabbar", "menuitem");
             caption.Skin(AppConfig.Skin, "wincaption");
             this.LoadControls();
@@ -63,14 +63,14 @@ namespace Screens
             list.SetAnimation(AppConfig.Current.SmoothScrolling);
             caption.SetLayout(LayoutMode.Stretch);
             caption.SetDescription(Localization.Current.GetValue("fSettings.Caption", "Settings"));
-            menuClose = new ToolbarButton("close", 0, skin.Height);
-            menuSave = new ToolbarButton("save", 1, skin.Height);
+            menuClose = new ToolbarButton("close", 0, toolbar.Height);
+            menuSave = new ToolbarButton("save", 1, toolbar.Height);
             // Save starts disabled until a setting changes.
             menuSave.SetEnabled(false);
-            menuHelp = new ToolbarButton("txt", 2, skin.Height);
-            skin.AddItem(menuClose);
-            skin.AddItem(menuSave);
-            skin.AddItem(menuHelp);
+            menuHelp = new ToolbarButton("txt", 2, toolbar.Height);
+            toolbar.AddItem(menuClose);
+            toolbar.AddItem(menuSave);
+            toolbar.AddItem(menuHelp);
             panelLabel.Visible = false;
             list.AddPage(Localization.Current.GetValue("Settings.About", "About"), "statelist", "Label");
             // The About page takes the label panel's colour, even though that panel is hidden
@@ -121,19 +121,19 @@ namespace Screens
             list.PageAt(1).Add(lbAbout);            
             // Battery values are read once here; the labels show this snapshot until they are
             // updated elsewhere.
-            BatteryStatus batteryManager = PowerInfo.Get();
+            BatteryStatus batteryStatus = PowerInfo.Get();
             list.AddPage(Localization.Current.GetValue("Settings.Battery", "Battery Info"), "statelist", "batteryinfovalue");
-            lbAcPower = AddLabel(Localization.Current.GetValue("Settings.Battery.ACStatus", "AC status:"), batteryManager.GetACStatus());
-            lbTemp = AddLabel(Localization.Current.GetValue("Settings.Battery.Temperature", "Temperature:"), batteryManager.GetTemp());
-            lbLife = AddLabel(Localization.Current.GetValue("Settings.Battery.Life", "Life:"), batteryManager.GetLife());
-            lbVoltage = AddLabel(Localization.Current.GetValue("Settings.Battery.Voltage", "Voltage:"), batteryManager.GetVoltage());
-            lbCharge = AddLabel(Localization.Current.GetValue("Settings.Battery.Draining", "Draining/charging:"), batteryManager.GetCharge());
-            list.PageAt(2).Add(AddLabel(Localization.Current.GetValue("Settings.Battery.Chemistry", "Battery chemistry:"), batteryManager.GetChemistry()));
+            lbAcPower = AddLabel(Localization.Current.GetValue("Settings.Battery.ACStatus", "AC status:"), batteryStatus.GetACStatus());
+            lbTemp = AddLabel(Localization.Current.GetValue("Settings.Battery.Temperature", "Temperature:"), batteryStatus.GetTemp());
+            lbLife = AddLabel(Localization.Current.GetValue("Settings.Battery.Life", "Life:"), batteryStatus.GetLife());
+            lbVoltage = AddLabel(Localization.Current.GetValue("Settings.Battery.Voltage", "Voltage:"), batteryStatus.GetVoltage());
+            lbCharge = AddLabel(Localization.Current.GetValue("Settings.Battery.Draining", "Draining/charging:"), batteryStatus.GetCharge());
+            list.PageAt(2).Add(AddLabel(Localization.Current.GetValue("Settings.Battery.Chemistry", "Battery chemistry:"), batteryStatus.GetChemistry()));
             list.PageAt(2).Add(lbAcPower);
             // Full life time is shown only when the battery reports a positive value.
-            if (batteryManager.FullLifeTime > 0)
+            if (batteryStatus.FullLifeTime > 0)
             {
-                list.PageAt(2).Add(AddLabel(Localization.Current.GetValue("Settings.Battery.FullLifeTime", "Full life time:"), batteryManager.GetFullTime()));
+                list.PageAt(2).Add(AddLabel(Localization.Current.GetValue("Settings.Battery.FullLifeTime", "Full life time:"), batteryStatus.GetFullTime()));
             }
             list.PageAt(2).Add(lbTemp);
             list.PageAt(2).Add(lbLife);

@@ -70,10 +70,10 @@ namespace Program.Tests
             };
             timer.Start();
 
-            Harness.Tap(Harness.Field<ToolbarButton>(form, "toolbarButton1"), 5, 5);
+            Harness.Tap(Harness.Field<ToolbarButton>(form, "settingsButton"), 5, 5);
             timer.Stop();
             Assert.True(opened);
-            Harness.Tap(Harness.Field<ToolbarButton>(form, "toolbarButton2"), 5, 5);
+            Harness.Tap(Harness.Field<ToolbarButton>(form, "closeButton"), 5, 5);
             Assert.True(form.IsDisposed);
         }
 
