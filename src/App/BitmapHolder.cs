@@ -30,15 +30,15 @@ namespace App
         /// When copy is false the holder shares the caller's Bitmap, so disposing either one
         /// affects the other; pass true to get an independent image.
         /// </summary>
-        public BitmapHolder(Bitmap bn, Boolean copy)
+        public BitmapHolder(Bitmap bitmap, Boolean copy)
         {
-            this.width = bn.Width; ;
-            this.height = bn.Height;
+            this.width = bitmap.Width;
+            this.height = bitmap.Height;
 
             if (copy)
-                this.Picture = new Bitmap(bn);
+                this.Picture = new Bitmap(bitmap);
             else
-                this.Picture = bn;
+                this.Picture = bitmap;
         }
 
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using dbg = System.Diagnostics.Debug;
 
 namespace App
 {

@@ -37,7 +37,7 @@ namespace App
                 if (theme.BackgroundColor != Color.Transparent)
                     BackColor = theme.BackgroundColor;
                 ForeColor = theme.ForeColor;
-                Font = new Font(theme.FontFamily, (float)theme.FontSize, theme.NormalFontStyle);
+                Font = new Font(theme.FontFamily, theme.FontSize, theme.NormalFontStyle);
             }
             ScaleControl();
         }

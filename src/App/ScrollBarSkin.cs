@@ -65,7 +65,7 @@ namespace App
         Graphics graph = Graphics.FromImage(backgroundBuffer);
         if (TopBackground != null)
         {
-          graph.DrawImage((System.Drawing.Image)TopBackground, 0, 0);
+          graph.DrawImage(TopBackground, 0, 0);
         }
 
         // Integer division fills only whole tiles; the remainder stays blank above the bottom
@@ -74,12 +74,12 @@ namespace App
         int count = y / FlowBackground.Height;
         for (int i = 0; i < count; i++)
         {
-          graph.DrawImage((System.Drawing.Image)FlowBackground, 0, ytop + i * FlowBackground.Height);
+          graph.DrawImage(FlowBackground, 0, ytop + i * FlowBackground.Height);
         }
 
         if (BottomBackground != null)
         {
-          graph.DrawImage((System.Drawing.Image)BottomBackground, 0, height - BottomBackground.Height);
+          graph.DrawImage(BottomBackground, 0, height - BottomBackground.Height);
         }
 
         graph.Dispose();
@@ -88,10 +88,10 @@ namespace App
 
       // With no middle bitmap, a solid black strip Width pixels wide is used.
       backgroundBuffer = new Bitmap(Width, height);
-      Graphics jt = Graphics.FromImage(backgroundBuffer);
-      jt.FillRectangle(Brushes.Black, 0, 0,
+      Graphics g = Graphics.FromImage(backgroundBuffer);
+      g.FillRectangle(Brushes.Black, 0, 0,
         backgroundBuffer.Width, backgroundBuffer.Height);
-      jt.Dispose();
+      g.Dispose();
     }
 
     // create or resize indicator buffer
@@ -140,32 +140,32 @@ namespace App
           y -= BottomIndicator.Height;
         }
 
-        Graphics ft = Graphics.FromImage(indicatorBuffer);
+        Graphics graph = Graphics.FromImage(indicatorBuffer);
         if (TopIndicator != null)
         {
-          ft.DrawImage((System.Drawing.Image)TopIndicator, 0, 0);
+          graph.DrawImage(TopIndicator, 0, 0);
         }
 
         int count = y / FlowIndicator.Height;
         for (int j = 0; j < count; j++)
         {
-          ft.DrawImage((System.Drawing.Image)FlowIndicator, 0, ytop + j * FlowIndicator.Height);
+          graph.DrawImage(FlowIndicator, 0, ytop + j * FlowIndicator.Height);
         }
 
         if (BottomIndicator != null)
         {
-          ft.DrawImage((System.Drawing.Image)BottomIndicator, 0, indicatorHeight - BottomIndicator.Height);
+          graph.DrawImage(BottomIndicator, 0, indicatorHeight - BottomIndicator.Height);
         }
 
-        ft.Dispose();
+        graph.Dispose();
         return;
       }
 
       indicatorBuffer = new Bitmap(Width, indicatorHeight);
-      Graphics jt = Graphics.FromImage(indicatorBuffer);
-      jt.FillRectangle(Brushes.White, 0, 0,
+      Graphics g = Graphics.FromImage(indicatorBuffer);
+      g.FillRectangle(Brushes.White, 0, 0,
         indicatorBuffer.Width, indicatorBuffer.Height);
-      jt.Dispose();
+      g.Dispose();
     }
 
     // Do final covering
@@ -174,9 +174,9 @@ namespace App
       BuildBackground(height);
       BuildIndicator(height, total, visible);
 
-      Bitmap dt = new Bitmap(backgroundBuffer.Width, backgroundBuffer.Height);
-      Graphics et = Graphics.FromImage(dt);
-      et.DrawImage((System.Drawing.Image)backgroundBuffer, 0, 0);
+      Bitmap result = new Bitmap(backgroundBuffer.Width, backgroundBuffer.Height);
+      Graphics graph = Graphics.FromImage(result);
+      graph.DrawImage(backgroundBuffer, 0, 0);
 
       if (indicatorBuffer != null)
       {
@@ -191,11 +191,11 @@ namespace App
         if (top < 0)
           top = 0;
 
-        et.DrawImage((System.Drawing.Image)indicatorBuffer, left, top);
+        graph.DrawImage(indicatorBuffer, left, top);
       }
 
-      et.Dispose();
-      return dt;
+      graph.Dispose();
+      return result;
     }
 
     // Get Image width
@@ -243,7 +243,7 @@ namespace App
         {
           try
           {
-            TopBackground = new Bitmap(basedir + reader.Value.ToString());
+            TopBackground = new Bitmap(basedir + reader.Value);
           }
           catch
           {
@@ -254,7 +254,7 @@ namespace App
         {
           try
           {
-            BottomBackground = new Bitmap(basedir + reader.Value.ToString());
+            BottomBackground = new Bitmap(basedir + reader.Value);
           }
           catch
           {
@@ -265,7 +265,7 @@ namespace App
         {
           try
           {
-            FlowBackground = new Bitmap(basedir + reader.Value.ToString());
+            FlowBackground = new Bitmap(basedir + reader.Value);
           }
           catch
           {
@@ -276,7 +276,7 @@ namespace App
         {
           try
           {
-            TopIndicator = new Bitmap(basedir + reader.Value.ToString());
+            TopIndicator = new Bitmap(basedir + reader.Value);
           }
           catch
           {
@@ -287,7 +287,7 @@ namespace App
         {
           try
           {
-            BottomIndicator = new Bitmap(basedir + reader.Value.ToString());
+            BottomIndicator = new Bitmap(basedir + reader.Value);
           }
           catch
           {
@@ -298,7 +298,7 @@ namespace App
         {
           try
           {
-            FlowIndicator = new Bitmap(basedir + reader.Value.ToString());
+            FlowIndicator = new Bitmap(basedir + reader.Value);
           }
           catch
           {
@@ -309,7 +309,7 @@ namespace App
         {
           try
           {
-            Selector = ImageCache.Get(basedir + reader.Value.ToString());
+            Selector = ImageCache.Get(basedir + reader.Value);
           }
           catch
           {

@@ -263,11 +263,11 @@ namespace App
         this.isMoving = true;
 
         Point location = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
-        int i2 = location.Y - this.lastPoint.Y;
-        int i1 = location.X - this.lastPoint.X;
+        int dy = location.Y - this.lastPoint.Y;
+        int dx = location.X - this.lastPoint.X;
         // A mostly vertical movement, more than four click margins up or down and under the drag
         // margin sideways, is not treated as a horizontal drag.
-        if (Math.Abs(i2) > this.clickMarginY * 4 && Math.Abs(i1) < this.dragMarginX)
+        if (Math.Abs(dy) > this.clickMarginY * 4 && Math.Abs(dx) < this.dragMarginX)
         {
           return;
         }
@@ -276,7 +276,7 @@ namespace App
         if (this.itemsPanel.Left > 0 || this.itemsPanel.Left + this.itemsPanel.Width < this.ClientSize.Width)
           return;
 
-        this.dragDelta = i1;
+        this.dragDelta = dx;
 
         // lastPoint moves only when a drag step is applied, so small moves accumulate until they
         // pass the threshold.
@@ -284,7 +284,7 @@ namespace App
         {
           // The timer is started here so the glide and snap-back run once the pointer is released.
           this.animationTimer.Enabled = true;
-          AdjustPanelLeft(i1);
+          AdjustPanelLeft(dx);
           this.lastPoint = location;
         }
       }
@@ -318,11 +318,11 @@ namespace App
 
       bool bIsDrag = false;
       Point location = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
-      int i1 = location.X - this.lastPoint.X;
-      int i2 = location.Y - this.lastPoint.Y;
+      int dx = location.X - this.lastPoint.X;
+      int dy = location.Y - this.lastPoint.Y;
       // A mostly vertical release counts as a swipe selection: the glide stops and the pressed
       // item is selected when SelectOnRelease is set.
-      if (Math.Abs(i2) > this.clickMarginY * 4 && Math.Abs(i1) < this.dragMarginX)
+      if (Math.Abs(dy) > this.clickMarginY * 4 && Math.Abs(dx) < this.dragMarginX)
       {
         this.velocity = 0F;
         bIsDrag = true;
@@ -545,7 +545,7 @@ namespace App
       this.BackColor = CurrentSkin.BackgroundColor;
       this.ForeColor = CurrentSkin.ForeColor;
       this.Font = new Font(CurrentSkin.FontFamily,
-      (float)CurrentSkin.FontSize, CurrentSkin.NormalFontStyle);
+      CurrentSkin.FontSize, CurrentSkin.NormalFontStyle);
       // A negative margin means take the current height, fixed into the skin from then on.
       if (CurrentSkin.Margin < 0)
         CurrentSkin.Margin = Height;

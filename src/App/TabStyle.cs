@@ -35,28 +35,28 @@ namespace App
         {
           // An empty value is screened out by the outer test, so a path is always set before it is
           // passed to ImageCache.
-          if (reader.Value.ToString() != "")
-            LeftImagePath = basedir + reader.Value.ToString();
+          if (reader.Value != "")
+            LeftImagePath = basedir + reader.Value;
           ImageCache.Load(LeftImagePath);
         } else
         if ((reader.Name.ToLower().CompareTo("leftinv") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
-          if (reader.Value.ToString() != "")
-            LeftInvImagePath = basedir + reader.Value.ToString();
+          if (reader.Value != "")
+            LeftInvImagePath = basedir + reader.Value;
           ImageCache.Load(LeftInvImagePath);
         }
         else
         if ((reader.Name.ToLower().CompareTo("right") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
-          if (reader.Value.ToString() != "")
-            RightImagePath = basedir + reader.Value.ToString();
+          if (reader.Value != "")
+            RightImagePath = basedir + reader.Value;
           ImageCache.Load(RightImagePath);
         }
         else
         if ((reader.Name.ToLower().CompareTo("rightinv") == 0) && (!string.IsNullOrEmpty(reader.Value)))
         {
-          if (reader.Value.ToString() != "")
-            RightInvImagePath = basedir + reader.Value.ToString();
+          if (reader.Value != "")
+            RightInvImagePath = basedir + reader.Value;
           ImageCache.Load(RightInvImagePath);
         } else
         // Caption Font Parameter

@@ -343,7 +343,7 @@ namespace App
                 int gapTop = (this.ClientSize.Height - height - maximumHeight) / (rows + 1);
                 int x = 1;
 
-                int iw = gapLeft;
+                int left = gapLeft;
                 height += gapTop;
                 // Placement follows dictionary enumeration order, which is not guaranteed to be
                 // insertion order.
@@ -354,11 +354,11 @@ namespace App
                     if (x > columns)
                     {
                         height += gapTop + itemHeight;
-                        iw = gapLeft;
+                        left = gapLeft;
                         x = 1;
                     }
-                    item.bounds.Location = new Point(iw, height);
-                    iw += gapLeft + itemWidth;
+                    item.bounds.Location = new Point(left, height);
+                    left += gapLeft + itemWidth;
                     x++;
                 }
             }

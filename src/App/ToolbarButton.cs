@@ -27,7 +27,7 @@ namespace App
             this.style = style;
             BackColor = style.BackgroundColor;
             ForeColor = style.ForeColor;
-            Font = new Font(style.FontFamily, (float)style.FontSize, style.NormalFontStyle);
+            Font = new Font(style.FontFamily, style.FontSize, style.NormalFontStyle);
             if (style.GetOriginal() != null)
             {
                 Width = style.GetOriginal().GetWidth();

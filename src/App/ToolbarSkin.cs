@@ -51,12 +51,12 @@ namespace App
         // later lookups find them.
         if (reader.Name.ToLower().CompareTo("left") == 0 && !String.IsNullOrEmpty(reader.Value))
         {
-          this.leftSkinName = basedir + reader.Value.ToString();
+          this.leftSkinName = basedir + reader.Value;
           ImageCache.Load(leftSkinName);
         }
         else if (reader.Name.ToLower().CompareTo("right") == 0 && !String.IsNullOrEmpty(reader.Value))
         {
-          this.rightSkinName = basedir + reader.Value.ToString();
+          this.rightSkinName = basedir + reader.Value;
           ImageCache.Load(rightSkinName);
         }
       }

@@ -87,7 +87,7 @@ namespace App
 		{
 			BackColor = States.BackgroundColor;
 			ForeColor = States.ForeColor;
-			Font = new Font(States.FontFamily, (float)States.FontSize, States.NormalFontStyle);
+			Font = new Font(States.FontFamily, States.FontSize, States.NormalFontStyle);
 
 			ItemStyle mystate = null;
 			if (!string.IsNullOrEmpty(stateKey))
@@ -124,7 +124,7 @@ namespace App
 			int myheight = indicatorBounds.Height;
 			// Centres on the taller of indicator and text, so a 30 px text beside a 24 px
 			// indicator centres on 30.
-			if (textSize.Height > (float)myheight)
+			if (textSize.Height > myheight)
 			{
 				myheight = Convert.ToInt32(textSize.Height);
 			}
@@ -236,20 +236,20 @@ namespace App
 			if (mystate != null)
 			{
 				// we do have a indicator for the current state
-				SkinElement px = null;
+				SkinElement indicator = null;
 				// An idle indicator is used only when not focused, and the main indicator is the
 				// fallback.
 				if (!Focused)
 				{
-					px = mystate.IdleIndicator();
+					indicator = mystate.IdleIndicator();
 				}
-				if (px == null)
+				if (indicator == null)
 				{
-					px = mystate.Indicator();
+					indicator = mystate.Indicator();
 				}
-				if (px != null)
+				if (indicator != null)
 				{
-					px.Draw(g, indicatorBounds);
+					indicator.Draw(g, indicatorBounds);
 				}
 			}
 

@@ -72,7 +72,7 @@ namespace App
       RenderBitmap(true);
       try
       {
-        e.Graphics.DrawImage((System.Drawing.Image)offscreenBitmap, 0, 0);
+        e.Graphics.DrawImage(offscreenBitmap, 0, 0);
       }
       catch
       {
@@ -153,8 +153,8 @@ namespace App
     {
       this.BackColor = style.BackgroundColor;
       this.ForeColor = style.ForeColor;
-      this.Font = new Font(style.FontFamily, (float)style.FontSize, style.NormalFontStyle);
-      captionFont = new Font(style.CaptionFontName, (float)style.CaptionFontSize, style.CaptionFontStyle);
+      this.Font = new Font(style.FontFamily, style.FontSize, style.NormalFontStyle);
+      captionFont = new Font(style.CaptionFontName, style.CaptionFontSize, style.CaptionFontStyle);
       Graphics g = this.CreateGraphics();
       captionSize = g.MeasureString(_caption, captionFont);
       g.Dispose();
@@ -244,18 +244,18 @@ namespace App
           {
             using (Font focusFont = new Font(captionFont.Name, captionFont.Size, Style.CaptionFocusFontStyle))
             using (SolidBrush brush = new SolidBrush(this.ForeColor))
-              g.DrawString(_caption, focusFont, brush, (float)x, (float)y);
+              g.DrawString(_caption, focusFont, brush, x, y);
           }
           else
           {
             using (SolidBrush brush = new SolidBrush(this.ForeColor))
-              g.DrawString(_caption, captionFont, brush, (float)x, (float)y);
+              g.DrawString(_caption, captionFont, brush, x, y);
           }
         }
         else
         {
           using (SolidBrush brush = new SolidBrush(StyleParser.Dim(this.ForeColor)))
-            g.DrawString(_caption, captionFont, brush, (float)x, (float)y);
+            g.DrawString(_caption, captionFont, brush, x, y);
         }
       }
 
@@ -418,9 +418,9 @@ namespace App
       if (!Active || !shown)
         return;
 
-      Point dt = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
-      int dx = dt.X - mouseStart.X;
-      int dy = dt.Y - mouseStart.Y;
+      Point point = CoordinateHelper.ConvertPointForParent(new Point(e.X, e.Y), sender as Control, this);
+      int dx = point.X - mouseStart.X;
+      int dy = point.Y - mouseStart.Y;
       int ay = Math.Abs(dy);
       int ax = Math.Abs(dx);
       // For a swipe only the sign of dx is used; MoveSelection moves by one item whatever the
@@ -528,11 +528,11 @@ namespace App
 
     public int AddItem(string tabText, object tag)
     {
-      TabItem mn = new TabItem();
-      mn.Caption = tabText;
-      mn.Tag = tag;
-      mn.Index = items.Count;
-      items.Add(mn.Index, mn);
+      TabItem item = new TabItem();
+      item.Caption = tabText;
+      item.Tag = tag;
+      item.Index = items.Count;
+      items.Add(item.Index, item);
 
       // if no active item, set item to 0 ( to select first item ).
       if (_selectedIndex == -1)
@@ -541,14 +541,14 @@ namespace App
         // or just update selection
         UpdateArrows();
 
-      return mn.Index;
+      return item.Index;
     }
 
     public TabItem GetItem(int index)
     {
-      TabItem t = null;
-      items.TryGetValue(index, out t);
-      return t;
+      TabItem item = null;
+      items.TryGetValue(index, out item);
+      return item;
     }
 
     #endregion Item Manipulation
@@ -738,7 +738,7 @@ namespace App
       bool update = context != styleContext || className != styleClassName;
       styleClassName = className;
       styleContext = context;
-      if (update == true)
+      if (update)
       {
         ReloadStyle();
       }
@@ -761,16 +761,16 @@ namespace App
       for (int i = 0; i < items.Count; i++)
       {
         // Relies on the keys being 0..Count-1.
-        TabItem it = items[i];
+        TabItem item = items[i];
 
         // Only the first item whose Tag equals userdata is updated.
-        if (it.Tag != null && it.Tag.Equals(userdata))
+        if (item.Tag != null && item.Tag.Equals(userdata))
         {
-          if (it.Caption != value)
+          if (item.Caption != value)
           {
-            it.Caption = value;
+            item.Caption = value;
 
-            if (i == SelectedIndex && layoutSuspended == false)
+            if (i == SelectedIndex && !layoutSuspended)
             {
               InvalidateBitmap();
               Invalidate();
@@ -845,13 +845,13 @@ namespace App
       RenderBitmap(true);
       // The caller owns the result: with RetainBitmap false it gets the only reference and the
       // control draws a new bitmap next time, else it gets a copy of the cached one.
-      var cpy = offscreenBitmap;
+      var snapshot = offscreenBitmap;
       if (!retainBitmap)
         offscreenBitmap = null;
       else
-        cpy = (Bitmap)offscreenBitmap.Clone();
+        snapshot = (Bitmap)offscreenBitmap.Clone();
 
-      return cpy;
+      return snapshot;
     }
 
     public bool RetainBitmap
@@ -869,7 +869,7 @@ namespace App
 
     protected override void Dispose(bool disposing)
     {
-      if (disposing == true)
+      if (disposing)
       {
         if (components != null)
           components.Dispose();
