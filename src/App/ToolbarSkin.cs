@@ -40,7 +40,7 @@ namespace App
     }
     #endregion
 
-    #region a d d
+    #region ReadXml
     public override bool ReadXml(System.Xml.XmlReader reader, String basedir)
     {
       base.ReadXml(reader, basedir);

@@ -147,8 +147,6 @@ namespace App
 		}
 		#endregion
 
-		#region TouchState (Constructor)
-		#endregion
 		#endregion
 
 		public TouchStateControl()
